@@ -1,0 +1,24 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ralratix.AcctAddIn
+{
+    /// <summary>
+    /// 关于
+    /// </summary>
+    internal partial class frmAbout : Form
+    {
+        public frmAbout()
+        {
+            InitializeComponent();
+            try
+            {
+                lblVersion.Text = "版本：" + XMLTextHelper.GetLocalVerion();
+            }
+            catch (Exception exc)
+            {
+                lblVersion.Text = exc.Message;
+            }
+        }
+    }
+}

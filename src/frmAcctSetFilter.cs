@@ -1,0 +1,85 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ralratix.AcctAddIn
+{
+    /// <summary>
+    /// 账套权限
+    /// </summary>
+    internal partial class frmAcctSetFilter : Form
+    {
+        public string vSelectedAcctSets = "";
+
+        public frmAcctSetFilter()
+        {
+            InitializeComponent();
+            FillAcctSets();
+        }
+
+        private void FillAcctSets()
+        {
+            try
+            {
+                string vSelected = "";
+                try
+                {
+                    vSelected = XMLTextHelper.GetConfigItem("User", "SelectedAcctSets");
+                }
+                catch
+                {
+                }
+
+                clbAcctSets.Items.Clear();
+                foreach (string vRow in AcctDataProvider.GetAcctSets().Split('|'))
+                {
+                    if (vRow.Trim() == "")
+                        continue;
+
+                    string[] vFields = vRow.Split('^');
+                    AcctDBInfo vInfo = new AcctDBInfo();
+                    vInfo.AcctID = vFields[0];
+                    vInfo.AcctCode = vFields[1];
+                    vInfo.AcctName = vFields[2];
+                    vInfo.DBName = vFields.Length > 3 ? vFields[3] : "";
+                    vInfo.DBType = vFields.Length > 4 ? vFields[4] : "";
+                    vInfo.ShowCode = true;
+
+                    bool vChecked = vSelected == "" || vSelected.IndexOf("," + vInfo.AcctCode + ",") >= 0;
+                    clbAcctSets.Items.Add(vInfo, vChecked);
+                }
+            }
+            catch (Exception exc)
+            {
+                MsgBox.ShowError(exc.Message);
+            }
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (clbAcctSets.CheckedItems.Count == 0)
+                {
+                    MsgBox.ShowError("请至少选择一个账套");
+                    return;
+                }
+
+                string vSelected = ",";
+                foreach (AcctDBInfo vInfo in clbAcctSets.CheckedItems)
+                {
+                    vSelected += vInfo.AcctCode + ",";
+                }
+
+                XMLTextHelper.SetConfigItem("User", "SelectedAcctSets", vSelected);
+                AcctDataProvider.SelectedAcctSets = vSelected;
+                vSelectedAcctSets = vSelected;
+
+                this.DialogResult = DialogResult.OK;
+            }
+            catch (Exception exc)
+            {
+                MsgBox.ShowError(exc.Message);
+            }
+        }
+    }
+}
