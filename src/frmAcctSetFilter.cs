@@ -58,12 +58,6 @@ namespace Ralratix.AcctAddIn
         {
             try
             {
-                if (clbAcctSets.CheckedItems.Count == 0)
-                {
-                    MsgBox.ShowError("请至少选择一个账套");
-                    return;
-                }
-
                 string vSelected = ",";
                 foreach (AcctDBInfo vInfo in clbAcctSets.CheckedItems)
                 {

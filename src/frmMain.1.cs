@@ -122,6 +122,11 @@ namespace Ralratix.AcctAddIn
 		private string vAcctSetList = "";
 		private string vCurrencyCode = "";
 		private string vAgentName = "";
+		private string vServerName = "";
+		private string vDBName = "";
+		private string vIntegrated = "1";
+		private string vUserID = "";
+		private string vPassword = "";
 
 		private bool vUseCross = false;
 		private Dictionary<string, string> vCrossAcct = new Dictionary<string, string>();
@@ -246,11 +251,11 @@ namespace Ralratix.AcctAddIn
 			}
 
 			vAcctProvider = XMLTextHelper.GetConfigItem("DB", "Provider");
-			string vServer = XMLTextHelper.GetConfigItem("DB", "Server");
-			string vDatabase = XMLTextHelper.GetConfigItem("DB", "Database");
-			string vIntegrated = XMLTextHelper.GetConfigItem("DB", "Integrated");
-			string vUserID = EnDecode.DecodeBase64(XMLTextHelper.GetConfigItem("DB", "UserID"));
-			string vPassword = EnDecode.DecodeBase64(XMLTextHelper.GetConfigItem("DB", "Password"));
+			vServerName = XMLTextHelper.GetConfigItem("DB", "Server");
+			vDBName = XMLTextHelper.GetConfigItem("DB", "Database");
+			vIntegrated = XMLTextHelper.GetConfigItem("DB", "Integrated");
+			vUserID = EnDecode.DecodeBase64(XMLTextHelper.GetConfigItem("DB", "UserID"));
+			vPassword = EnDecode.DecodeBase64(XMLTextHelper.GetConfigItem("DB", "Password"));
 
 			vAgentName = XMLTextHelper.GetConfigItem("User", "AgentName");
 			vSelectedAcctSets = XMLTextHelper.GetConfigItem("User", "SelectedAcctSets");
@@ -281,14 +286,19 @@ namespace Ralratix.AcctAddIn
 			AcctDataProvider.SetAcctSysProvider(vAcctProvider);
 			AcctDataProvider.SelectedAcctSets = vSelectedAcctSets;
 			if (vIntegrated == "1")
-				AcctDataProvider.SetDBConnection(vServer, vDatabase);
+				AcctDataProvider.SetDBConnection(vServerName, vDBName);
 			else
-				AcctDataProvider.SetDBConnection(vServer, vDatabase, vUserID, vPassword);
+				AcctDataProvider.SetDBConnection(vServerName, vDBName, vUserID, vPassword);
 		}
 
 		private void SaveConfig()
 		{
 			XMLTextHelper.SetConfigItem("DB", "Provider", vAcctProvider);
+			XMLTextHelper.SetConfigItem("DB", "Server", vServerName);
+			XMLTextHelper.SetConfigItem("DB", "Database", vDBName);
+			XMLTextHelper.SetConfigItem("DB", "Integrated", vIntegrated);
+			XMLTextHelper.SetConfigItem("DB", "UserID", EnDecode.EncodeBase64(vUserID));
+			XMLTextHelper.SetConfigItem("DB", "Password", EnDecode.EncodeBase64(vPassword));
 			XMLTextHelper.SetConfigItem("User", "AgentName", vAgentName);
 			XMLTextHelper.SetConfigItem("User", "SelectedAcctSets", vSelectedAcctSets);
 			XMLTextHelper.SetConfigItem("User", "UseAcctSetList", vUseAcctSetList);
