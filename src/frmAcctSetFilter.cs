@@ -58,15 +58,18 @@ namespace Ralratix.AcctAddIn
         {
             try
             {
-                string vSelected = ",";
-                foreach (AcctDBInfo vInfo in clbAcctSets.CheckedItems)
+                if (clbAcctSets.CheckedItems.Count > 0)
                 {
-                    vSelected += vInfo.AcctCode + ",";
-                }
+                    string vSelected = ",";
+                    foreach (AcctDBInfo vInfo in clbAcctSets.CheckedItems)
+                    {
+                        vSelected += vInfo.AcctCode + ",";
+                    }
 
-                XMLTextHelper.SetConfigItem("User", "SelectedAcctSets", vSelected);
-                AcctDataProvider.SelectedAcctSets = vSelected;
-                vSelectedAcctSets = vSelected;
+                    XMLTextHelper.SetConfigItem("User", "SelectedAcctSets", vSelected);
+                    AcctDataProvider.SelectedAcctSets = vSelected;
+                    vSelectedAcctSets = vSelected;
+                }
 
                 this.DialogResult = DialogResult.OK;
             }
