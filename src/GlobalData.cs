@@ -26,7 +26,7 @@ namespace Ralratix.AcctAddIn {
 		/// GetConfigFileName reads that path.
 		/// </summary>
 		public static string CONFIG_FILE = GetConfigFileName();
-		public static string FAVORITE_FILE = ADDIN_DIRECTORY + @"\Favorite.xml";
+		public static string FAVORITE_FILE = (ADDIN_DIRECTORY + @"\Favorite.xml").Replace('\\', Path.DirectorySeparatorChar);
 		public static string ACCTDEMO_FILE = ADDIN_DIRECTORY + @"\AcctDemo.txt";
 
 		static string GetApplicationPath() {

@@ -42,7 +42,7 @@ namespace Ralratix.AcctAddIn
         {
             int pos = LocalPath.LastIndexOfAny(new char[] { '\\', '/' });
             if (pos > 0)
-                Directory.CreateDirectory(LocalPath.Substring(0, pos));
+                Directory.CreateDirectory(LocalPath.Substring(0, pos).Replace('\\', Path.DirectorySeparatorChar));
 
             WebClient client = new WebClient();
             try

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
 
@@ -30,9 +31,10 @@ namespace Ralratix.AcctAddIn
 
             #region 获取选中会计科目
 
-            string[] Accts = new string[tvAcct.Nodes.Count - 1];
+            int TopCount = tvAcct.Nodes.Cast<TreeNode>().Count(n => !TreeviewHelper.IsSpecialNode(n));
+            string[] Accts = new string[TopCount];
             //先准备科目名称表格
-            string[,] AcctCellValues = new string[tvAcct.Nodes.Count - 1, 2];
+            string[,] AcctCellValues = new string[TopCount, 2];
 
             int AcctCount = 0;
             for (int i = 0; i < tvAcct.Nodes.Count; i++)
@@ -76,11 +78,11 @@ namespace Ralratix.AcctAddIn
             string[] RelateValues;
             if (mnuIncludeCurrencyName.Checked)
             {
-                RelateValues = new string[] { "账套", vAcctSetCode, sAcctSetFormulas, "", "会计期间", sPeriod, "币种", cboCurrency.Text };
+                RelateValues = new string[] { "账套", "'" + vAcctSetCode, sAcctSetFormulas, "", "会计期间", sPeriod, "币种", cboCurrency.Text };
             }
             else
             {
-                RelateValues = new string[] { "账套", vAcctSetCode, sAcctSetFormulas, "", "会计期间", sPeriod };
+                RelateValues = new string[] { "账套", "'" + vAcctSetCode, sAcctSetFormulas, "", "会计期间", sPeriod };
             }
 
             ExcelHelper.InsertRange(range0, true, RelateValues);
@@ -92,7 +94,7 @@ namespace Ralratix.AcctAddIn
             ExcelHelper.SetCellColor(range0.get_Offset(0, 1), ColorIndexInput);
             string sPeriodAddress = ExcelHelper.GetCellAddress(range0.get_Offset(0, 5));
            
-            string sSelectPeriod = (String)range0.get_Offset(0, 5).Value2;
+            string sSelectPeriod = Convert.ToString(range0.get_Offset(0, 5).Value2);
             ExcelHelper.SetCellColor(range0.get_Offset(0, 5), ColorIndexInput);
             range0 = range0.get_Offset(1, 0);
 
@@ -277,7 +279,7 @@ namespace Ralratix.AcctAddIn
                 RelateValues = new string[] { "会计科目", sAcct, sAcctName };
                 ExcelHelper.InsertRange(range0, true, RelateValues);
                 range0 = range0.get_Offset(1, 0);
-                RelateValues = new string[] { "账套", vAcctSetCode, sAcctSet, "", "", "币种", cboCurrency.Text };
+                RelateValues = new string[] { "账套", "'" + vAcctSetCode, sAcctSet, "", "", "币种", cboCurrency.Text };
             }
             else
             {
@@ -285,7 +287,7 @@ namespace Ralratix.AcctAddIn
                 sAddress = ExcelHelper.GetCellAddress(rangeAcctAddr);
                 sAcctSetAddress = ExcelHelper.GetCellAddress(range0.get_Offset(0, 1));
                 sAcctName = sAcctName.Replace("AcctCode", sAddress);
-                RelateValues = new string[] { "账套", vAcctSetCode, sAcctSet,"", "会计科目", sAcct, sAcctName };
+                RelateValues = new string[] { "账套", "'" + vAcctSetCode, sAcctSet,"", "会计科目", sAcct, sAcctName };
             }
             ExcelHelper.InsertRange(range0, true, RelateValues);
             ExcelHelper.SetCellColor(range0.get_Offset(0, 1), ColorIndexInput);
@@ -586,7 +588,7 @@ namespace Ralratix.AcctAddIn
         {
             string ret = "";
             string[] names;
-            names = GetNodeParentName(CurNode).Split('*');
+            names = GetNodeParentName(CurNode).Split(new string[] { " * " }, StringSplitOptions.None);
             for (int i = names.Length - 1; i >= 0; i--)
             {
                 if (ret == "")
@@ -819,9 +821,10 @@ namespace Ralratix.AcctAddIn
             CheckWorkbook();
 
             #region 获取选中科目
-            string[] Accts = new string[tvAcct.Nodes.Count - 1];
+            int TopCount = tvAcct.Nodes.Cast<TreeNode>().Count(n => !TreeviewHelper.IsSpecialNode(n));
+            string[] Accts = new string[TopCount];
             //先准备科目名称表格
-            string[,] AcctCellValues = new string[tvAcct.Nodes.Count - 1, 2];
+            string[,] AcctCellValues = new string[TopCount, 2];
 
             int AcctCount = 0;
             for (int i = 0; i < tvAcct.Nodes.Count; i++)

@@ -110,13 +110,13 @@ namespace Ralratix.AcctAddIn
                 string[] vBaseInfo;
                 if (mnuIncludeCurrencyName.Checked)
                 {
-                    vBaseInfo = new string[] { "账套", vAcctSetCode, "=AcctSetName(" + vAcctSetNameCellAddres + ")", "", //账套代码，账套名称
+                    vBaseInfo = new string[] { "账套", "'" + vAcctSetCode, "=AcctSetName(" + vAcctSetNameCellAddres + ")", "", //账套代码，账套名称
                                                                                                                          "会计期间", vPeriod, //年初等期间
                                                                                                                                            "币种", cboCurrency.Text}; //币种
                 }
                 else
                 {
-                    vBaseInfo = new string[] { "账套", vAcctSetCode, "=AcctSetName(" + vAcctSetNameCellAddres + ")", "", //账套代码，账套名称
+                    vBaseInfo = new string[] { "账套", "'" + vAcctSetCode, "=AcctSetName(" + vAcctSetNameCellAddres + ")", "", //账套代码，账套名称
                                                                                                                          "会计期间", vPeriod}; //年初等期间
                 }
                 ExcelHelper.InsertRange(vRange, true, vBaseInfo);

@@ -558,11 +558,11 @@ namespace Ralratix.AcctAddIn
 
 				if(vAcctSetYear!="")
 				{
-					AcctNames[0,1] = "=AcctName(" + fullCell + ", " + vAcctSetCode + "-" + vAcctSetYear + ")";
+					AcctNames[0,1] = "=AcctName(" + fullCell + ", \"" + vAcctSetCode + "-" + vAcctSetYear + "\")";
 				}
 				else
 				{
-					AcctNames[0,1] = "=AcctName(" + fullCell + ", " + vAcctSetCode + ")";
+					AcctNames[0,1] = "=AcctName(" + fullCell + ", \"" + vAcctSetCode + "\")";
 				}
 			}
 			else

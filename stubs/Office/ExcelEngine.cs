@@ -126,6 +126,11 @@ namespace Microsoft.Office.Interop.Excel
                 {
                     return null;
                 }
+                if (text[0] == '\'')
+                {
+                    // A leading apostrophe enters the rest as text, as in Excel ("'001" keeps 001).
+                    return text.Substring(1);
+                }
                 return TryParseNumber(text, out number) ? (object)number : text;
             }
             if (value is bool)
@@ -673,7 +678,12 @@ namespace Microsoft.Office.Interop.Excel
                 return Conv.ErrName;
             }
             ParameterInfo[] parameters = method.GetParameters();
-            object[] values = new object[args.Count];
+            object[] values = new object[parameters.Length];
+            for (int i = args.Count; i < parameters.Length; i++)
+            {
+                Type type = parameters[i].ParameterType;
+                values[i] = type == typeof(string) ? "" : (type.IsValueType ? Activator.CreateInstance(type) : null);
+            }
             for (int i = 0; i < args.Count; i++)
             {
                 object raw;
@@ -812,8 +822,9 @@ namespace Microsoft.Office.Interop.Excel
         private static MethodInfo FindMethod(Application application, string name, int count, out object target)
         {
             target = null;
+            // A wrapper may leave trailing arguments out: they reach the method as empty text or zero.
             Func<MethodInfo, bool> matches = m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)
-                && m.GetParameters().Length == count && !m.IsGenericMethodDefinition;
+                && m.GetParameters().Length >= count && !m.IsGenericMethodDefinition;
             foreach (Microsoft.Office.Core.COMAddIn addIn in application.COMAddIns)
             {
                 if (!addIn.Connect || addIn.Object == null)
@@ -821,8 +832,9 @@ namespace Microsoft.Office.Interop.Excel
                     continue;
                 }
                 Type type = addIn.Object.GetType();
-                MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(matches)
-                    ?? type.GetInterfaces().SelectMany(t => t.GetMethods()).FirstOrDefault(matches);
+                MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(matches)
+                    .Concat(type.GetInterfaces().SelectMany(t => t.GetMethods()).Where(matches))
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 if (method != null)
                 {
                     target = addIn.Object;
