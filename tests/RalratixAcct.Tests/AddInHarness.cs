@@ -72,6 +72,38 @@ namespace Ralratix.AcctAddIn.Tests
         }
 
         /// <summary>
+        /// Stores a SQL login to the SQL Server stand-in as 数据库配置 does.
+        /// </summary>
+        public static void UseDatabase(string provider, int port, string catalog)
+        {
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
+            SetConfig("DB", "Provider", provider);
+            SetConfig("DB", "Server", "127.0.0.1," + port);
+            SetConfig("DB", "Database", catalog);
+            SetConfig("DB", "Integrated", "0");
+            SetConfig("DB", "UserID", EnDecode.EncodeBase64("sa"));
+            SetConfig("DB", "Password", EnDecode.EncodeBase64("x"));
+        }
+
+        /// <summary>
+        /// The panel hooks Excel's events on its first timer tick after it opens.
+        /// </summary>
+        public void WaitForExcelEvents()
+        {
+            Timer timer = Ctl<Timer>("timerExcelEventHandler");
+            DateTime end = DateTime.Now.AddSeconds(10);
+            Ui.Run(() =>
+            {
+                while (timer.Enabled && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            });
+            Assert.False(timer.Enabled);
+        }
+
+        /// <summary>
         /// Clicks the ribbon button and returns the panel it opened.
         /// </summary>
         public frmMain OpenPanel()

@@ -126,12 +126,7 @@ namespace Ralratix.AcctAddIn.Tests
                 using (AddInHarness h = new AddInHarness())
                 {
                     server.Start();
-                    AddInHarness.SetConfig("DB", "Provider", "金蝶K3");
-                    AddInHarness.SetConfig("DB", "Server", "127.0.0.1," + server.Port);
-                    AddInHarness.SetConfig("DB", "Database", "KDCatalog");
-                    AddInHarness.SetConfig("DB", "Integrated", "0");
-                    AddInHarness.SetConfig("DB", "UserID", EnDecode.EncodeBase64("sa"));
-                    AddInHarness.SetConfig("DB", "Password", EnDecode.EncodeBase64("x"));
+                    AddInHarness.UseDatabase("金蝶K3", server.Port, "KDCatalog");
                     h.OpenPanel();
                     Assert.Equal(new[] { "演示公司", "分公司", "三公司" }, SetNames(h));
 
@@ -166,13 +161,7 @@ namespace Ralratix.AcctAddIn.Tests
             {
                 h.OpenPanel();
                 h.Cell("B2").Formula = AcctDataFormula;
-                // The panel hooks Excel's events on its first timer tick after Load (1 s).
-                Timer hook = h.Ctl<Timer>("timerExcelEventHandler");
-                for (int i = 0; i < 300 && hook.Enabled; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
-                }
+                h.WaitForExcelEvents();
                 Assert.True(h.App.RightClick(h.Cell("B2")));
                 CommandBarControl item = h.App.CommandBars["Cell"].Controls["公式说明"];
                 Ui.Run(() => item.Execute());

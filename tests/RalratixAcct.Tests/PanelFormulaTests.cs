@@ -305,7 +305,7 @@ namespace Ralratix.AcctAddIn.Tests
             {
                 h.Cell("A1").Formula = Fx("1001", "QM", "202403");
                 h.OpenPanel();
-                WaitForExcelEvents(h);
+                h.WaitForExcelEvents();
                 Assert.Equal("$", h.Text("A1"));
 
                 CommandBar bar = h.App.CommandBars["Cell"];
@@ -336,7 +336,7 @@ namespace Ralratix.AcctAddIn.Tests
             using (AddInHarness h = new AddInHarness())
             {
                 h.OpenPanel();
-                WaitForExcelEvents(h);
+                h.WaitForExcelEvents();
                 CommandBar bar = h.App.CommandBars["Cell"];
                 h.Cell("C3").Formula = "old";
                 h.SelectAccounts("1001");
@@ -405,7 +405,7 @@ namespace Ralratix.AcctAddIn.Tests
                 book.SaveAs(path, M, M, M, M, M, Excel.XlSaveAsAccessMode.xlNoChange, M, M, M, M, M);
 
                 h.OpenPanel();
-                WaitForExcelEvents(h);
+                h.WaitForExcelEvents();
                 h.ClickMenu("mnuOpen", d => Ui.ChooseFile(d, path));
 
                 Assert.Equal(2, h.App.Workbooks.Count);
@@ -463,24 +463,6 @@ namespace Ralratix.AcctAddIn.Tests
         {
             CommandBarControl control = bar.Controls[caption];
             Ui.Run(() => control.Execute(), onDialog);
-        }
-
-        /// <summary>
-        /// The panel hooks Excel's events on its first timer tick after it opens.
-        /// </summary>
-        private static void WaitForExcelEvents(AddInHarness h)
-        {
-            System.Windows.Forms.Timer timer = h.Ctl<System.Windows.Forms.Timer>("timerExcelEventHandler");
-            DateTime end = DateTime.Now.AddSeconds(10);
-            Ui.Run(() =>
-            {
-                while (timer.Enabled && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
-            });
-            Assert.False(timer.Enabled);
         }
     }
 }

@@ -290,16 +290,10 @@ namespace Ralratix.AcctAddIn.Tests
         /// </summary>
         private static AddInHarness Open(TdsServer server, string provider)
         {
-            SqlConnection.ClearAllPools();
             AddInHarness h = new AddInHarness();
             try
             {
-                AddInHarness.SetConfig("DB", "Provider", provider);
-                AddInHarness.SetConfig("DB", "Server", "127.0.0.1," + server.Port);
-                AddInHarness.SetConfig("DB", "Database", provider.StartsWith("金蝶") ? "KDCatalog" : "UFSystem");
-                AddInHarness.SetConfig("DB", "Integrated", "0");
-                AddInHarness.SetConfig("DB", "UserID", EnDecode.EncodeBase64("sa"));
-                AddInHarness.SetConfig("DB", "Password", EnDecode.EncodeBase64("x"));
+                AddInHarness.UseDatabase(provider, server.Port, provider.StartsWith("金蝶") ? "KDCatalog" : "UFSystem");
                 h.OpenPanel();
                 return h;
             }
