@@ -15,6 +15,20 @@ namespace Ralratix.AcctAddIn
         public bool ShowCode;  //是否显示代码
 
         /// <summary>
+        /// One row of the account-set list: id^code^name^dbname^dbtype.
+        /// </summary>
+        public AcctDBInfo(string Row, bool pShowCode)
+        {
+            string[] vField = Row.Trim().Split('^');
+            AcctID = vField[0];
+            AcctCode = vField[1];
+            AcctName = vField[2];
+            DBName = vField[3];
+            DBType = vField[4];
+            ShowCode = pShowCode;
+        }
+
+        /// <summary>
         /// Prefixes the account code only when ShowCode is set, for example "1001 Cash".
         /// </summary>
         public override string ToString()

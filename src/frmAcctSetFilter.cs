@@ -35,14 +35,7 @@ namespace Ralratix.AcctAddIn
                     if (vRow.Trim() == "")
                         continue;
 
-                    string[] vFields = vRow.Split('^');
-                    AcctDBInfo vInfo = new AcctDBInfo();
-                    vInfo.AcctID = vFields[0];
-                    vInfo.AcctCode = vFields[1];
-                    vInfo.AcctName = vFields[2];
-                    vInfo.DBName = vFields.Length > 3 ? vFields[3] : "";
-                    vInfo.DBType = vFields.Length > 4 ? vFields[4] : "";
-                    vInfo.ShowCode = true;
+                    AcctDBInfo vInfo = new AcctDBInfo(vRow, true);
 
                     bool vChecked = vSelected == "" || vSelected.IndexOf("," + vInfo.AcctCode + ",") >= 0;
                     clbAcctSets.Items.Add(vInfo, vChecked);

@@ -368,14 +368,7 @@ namespace Ralratix.AcctAddIn
 				if (vRow.Trim() == string.Empty)
 					continue;
 
-				string[] vField = vRow.Trim().Split('^');
-				AcctDBInfo vAcctSet = new AcctDBInfo();
-				vAcctSet.AcctID = vField[0];
-				vAcctSet.AcctCode = vField[1];
-				vAcctSet.AcctName = vField[2];
-				vAcctSet.DBName = vField[3];
-				vAcctSet.DBType = vField[4];
-				vAcctSet.ShowCode = mnuShowDbCode.Checked;
+				AcctDBInfo vAcctSet = new AcctDBInfo(vRow, mnuShowDbCode.Checked);
 
 				if (SelectedAcctSets != "" && SelectedAcctSets.IndexOf("," + vAcctSet.AcctCode + ",") < 0)
 					continue;
