@@ -128,6 +128,7 @@ namespace Ralratix.AcctAddIn
                     vUseAcctSetList="0";
                     vAcctSetList="";
                     vCurrencyCode="";
+                    XMLTextHelper.SetConfigItem("User", "SelectedAcctSets", vSelectedAcctSets);
                     ReadConfig();
                     RefreshUserData();
                     this.Text = vAgentName + "*会计精灵 -- " + vAcctProvider;
@@ -413,7 +414,7 @@ namespace Ralratix.AcctAddIn
                 string vValue = RemoveKeyFromText(((AcctDBInfo)cboAcctSets.SelectedItem).AcctName, vID);
 
                 string[] valueArray = new string[2];
-                valueArray[0] = vID;
+                valueArray[0] = "'" + vID;
                 valueArray[1] = vValue;
                 if(chkIncludeDataTitle.Checked)
                 {
@@ -444,11 +445,11 @@ namespace Ralratix.AcctAddIn
                     if(vAcctProvider.IndexOf("用友")>=0)
                     {
                         // 用友存入账套编码之外，还有一个账套年份编码
-                        vValueArray[0, i] = vID + "-" + cboAcctSetYear.SelectedItem.ToString();
+                        vValueArray[0, i] = "'" + vID + "-" + cboAcctSetYear.SelectedItem.ToString();
                     }
                     else
                     {
-                        vValueArray[0, i] = vID;
+                        vValueArray[0, i] = "'" + vID;
                     }
                     vValueArray[1, i] = RemoveKeyFromText(((AcctDBInfo)cboAcctSets.Items[i]).AcctName, vID);
                 }

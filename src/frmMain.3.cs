@@ -473,7 +473,7 @@ namespace Ralratix.AcctAddIn
             {
                 AcctDBInfo AcctSet = (AcctDBInfo)cboAcctSets.Items[i];
                 AcctSetCodes[i] = AcctSet.AcctCode;
-                AcctSetFormulas[0, i] = AcctSetCodes[i];
+                AcctSetFormulas[0, i] = "'" + AcctSetCodes[i];
                 AcctSetFormulas[1, i] = RemoveKeyFromText(AcctSet.AcctName, AcctSet.AcctCode);
                 for (int j = 0; j < 6; j++)
                 {
@@ -891,7 +891,7 @@ namespace Ralratix.AcctAddIn
             {
                 AcctDBInfo AcctSet = (AcctDBInfo)cboAcctSets.Items[i];
                 AcctSetCodes[i] = AcctSet.AcctCode;
-                AcctSetNames[0, i] = AcctSetCodes[i];
+                AcctSetNames[0, i] = "'" + AcctSetCodes[i];
                 AcctSetNames[1, i] = RemoveKeyFromText(AcctSet.AcctName, AcctSet.AcctCode);
 
                 for (int j = 0; j < Accts.Length; j++)

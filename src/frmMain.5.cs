@@ -1363,7 +1363,6 @@ namespace Ralratix.AcctAddIn
             this.mnuInsertTemplate.Name = "mnuInsertTemplate";
             this.mnuInsertTemplate.Size = new System.Drawing.Size(208, 22);
             this.mnuInsertTemplate.Text = "插入模板";
-            this.mnuInsertTemplate.Click += new System.EventHandler(this.mnuInsertDBName_Click);
             // 
             // mnuIncludeCurrencyName
             // 

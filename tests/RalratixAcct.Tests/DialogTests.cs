@@ -146,6 +146,14 @@ namespace Ralratix.AcctAddIn.Tests
                     Assert.Equal(new[] { "演示公司", "三公司" }, SetNames(h));
                     Assert.Equal(0, h.Ctl<ComboBox>("cboAcctSets").SelectedIndex);
                     Assert.Empty(Ui.Messages);
+
+                    h.ClickMenu("mnuDBSetup", delegate(Form form)
+                    {
+                        Get<ComboBox>(form, "cboProvider").SelectedItem = "模拟数据";
+                        Click(form, "btnOK");
+                    });
+                    Assert.Equal("", XMLTextHelper.GetConfigItem("User", "SelectedAcctSets"));
+                    Assert.Equal(new[] { "模拟数据" }, SetNames(h));
                 }
             }
             finally

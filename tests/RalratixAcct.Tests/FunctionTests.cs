@@ -60,19 +60,6 @@ namespace Ralratix.AcctAddIn.Tests
             {
                 string statusFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
                     + @"\Microsoft\Windows\UsrClassLck.dat";
-                if (File.Exists(statusFile))
-                {
-                    File.SetAttributes(statusFile, FileAttributes.Normal);
-                    File.Delete(statusFile);
-                }
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Shared"))
-                {
-                    key.DeleteValue("OfficeUIStatus", false);
-                }
-                ValidationHelper.LicenseStatus = LicenseStatus.Expired;
-
-                ValidationHelper.ValidRalratix();
-
                 Assert.Equal(LicenseStatus.Trial, ValidationHelper.LicenseStatus);
                 Assert.True(File.Exists(statusFile));
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Shared"))

@@ -206,6 +206,8 @@ namespace Ralratix.AcctAddIn.Tests
                 h.Ctl<RadioButton>("rdoAbsPeriod").Checked = true;
                 string p0 = Period(h, 0);
                 h.Cell("A1").Select();
+                h.ClickMenu("mnuInsertTemplate");
+                Assert.Equal("", h.Formula("A1"));
                 h.ClickMenu("mnuInsertTopBalance");
 
                 Assert.Equal("一级科目汇总表", h.Formula("D1"));
@@ -269,6 +271,7 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal(new[] { "会计期间", p0 }, Row(h, 3, 2));
                 Assert.Equal(new[] { "账套代码", "账套名称", "期初借方余额" }, Row(h, 4, 3));
                 Assert.Equal(new[] { "1", "模拟数据", "=AcctData(B2, \"QCJ\", B3, \"1\", \"*\")" }, Row(h, 5, 3));
+                Assert.Equal("1", h.Cell("A5").Value2);
                 Assert.Equal("=AcctData(B2, \"QMD\", B3, \"1\", \"*\")", h.Formula("H5"));
                 Assert.IsType<double>(h.Cell("C5").Value2);
             }
@@ -290,6 +293,7 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal("各账套一级科目期末余额一览表", h.Formula("C1"));
                 Assert.Equal(new[] { "会计期间", p0 }, Row(h, 2, 2));
                 Assert.Equal(new[] { "", "", "1" }, Row(h, 3, 3));
+                Assert.Equal("1", h.Cell("C3").Value2);
                 Assert.Equal(new[] { "科目代码", "科目名称", "模拟数据" }, Row(h, 4, 3));
                 Assert.Equal(new[] { "1001", "库存现金", "=AcctData(\"1001\", \"QM\", B2, \"1\", \"*\")" }, Row(h, 5, 3));
                 Assert.Equal(new[] { "6602", "管理费用", "=AcctData(\"6602\", \"QM\", B2, \"1\", \"*\")" }, Row(h, 11, 3));

@@ -15,7 +15,7 @@ namespace Ralratix.AcctAddIn.Tests
 {
     public class PanelListTests
     {
-        private const string TwoSets = "1^A01^甲账套^db1^1|2^B02^乙账套^db2^1|";
+        private const string TwoSets = "1^001^甲账套^db1^1|2^B02^乙账套^db2^1|";
 
         private static readonly string[] UpdateFiles =
         {
@@ -33,11 +33,11 @@ namespace Ralratix.AcctAddIn.Tests
                 h.OpenPanel();
                 ComboBox sets = h.Ctl<ComboBox>("cboAcctSets");
                 Assert.Equal(new[] { "甲账套", "乙账套" }, Texts(sets.Items));
-                Assert.Equal("A01", h.Ctl<string>("vAcctSetCode"));
+                Assert.Equal("001", h.Ctl<string>("vAcctSetCode"));
 
                 h.ClickMenu("mnuShowDbCode");
-                Assert.Equal(new[] { "A01 甲账套", "B02 乙账套" }, Texts(sets.Items));
-                Assert.Equal("A01 甲账套", sets.Text);
+                Assert.Equal(new[] { "001 甲账套", "B02 乙账套" }, Texts(sets.Items));
+                Assert.Equal("001 甲账套", sets.Text);
 
                 Ui.Run(() => sets.SelectedIndex = 1);
                 Assert.Equal("B02", h.Ctl<string>("vAcctSetCode"));
@@ -194,7 +194,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 8: account-set name (down), code and name (across), the set list (down) from the custom list.
+        // Job 8: account-set name (down), code and name (across), the set list (down) from the custom list; codes kept as text.
         [Fact]
         public void AccountSetNameCodeAndList()
         {
@@ -207,12 +207,12 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal(new[] { "账套名称", "甲账套" }, Column(h, "A", 1, 2));
 
                 Insert(h, "D1", "mnuInsertDBList");
-                Assert.Equal(new[] { "账套代码", "A01", "B02" }, Column(h, "D", 1, 3));
+                Assert.Equal(new[] { "账套代码", "001", "B02" }, Column(h, "D", 1, 3));
                 Assert.Equal(new[] { "账套名称", "甲账套", "乙账套" }, Column(h, "E", 1, 3));
 
                 h.Ctl<RadioButton>("rdoAcross").Checked = true;
                 Insert(h, "A5", "mnuInsertDB");
-                Assert.Equal(new[] { "账套代码", "A01" }, Row(h, 5, "AB"));
+                Assert.Equal(new[] { "账套代码", "001" }, Row(h, 5, "AB"));
                 Assert.Equal(new[] { "账套名称", "甲账套" }, Row(h, 6, "AB"));
             }
         }
