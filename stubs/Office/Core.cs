@@ -8,19 +8,12 @@ namespace Microsoft.Office.Core
 {
     public enum MsoControlType
     {
-        msoControlButton = 1,
-        msoControlPopup = 10
-    }
-
-    public enum MsoButtonStyle
-    {
-        msoButtonCaption = 2,
-        msoButtonIconAndCaption = 3
+        msoControlButton = 1
     }
 
     public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
 
-    public class CommandBars : IEnumerable
+    public class CommandBars
     {
         private readonly List<CommandBar> bars = new List<CommandBar>();
 
@@ -29,25 +22,11 @@ namespace Microsoft.Office.Core
             bars.Add(new CommandBar("Cell"));
         }
 
-        public int Count
-        {
-            get { return bars.Count; }
-        }
-
         public CommandBar this[object Index]
         {
             get
             {
-                string name = Index as string;
-                if (name == null)
-                {
-                    int index = Convert.ToInt32(Index);
-                    if (index < 1 || index > bars.Count)
-                    {
-                        throw new ArgumentOutOfRangeException("Index", "No command bar at index " + index + ".");
-                    }
-                    return bars[index - 1];
-                }
+                string name = (string)Index;
                 CommandBar bar = bars.FirstOrDefault(b => string.Equals(b.Name, name, StringComparison.OrdinalIgnoreCase));
                 if (bar == null)
                 {
@@ -56,11 +35,6 @@ namespace Microsoft.Office.Core
                 }
                 return bar;
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return bars.ToList().GetEnumerator();
         }
     }
 
@@ -80,8 +54,6 @@ namespace Microsoft.Office.Core
         {
             get { return controls; }
         }
-
-        public bool Visible { get; set; }
     }
 
     public class CommandBarControls : IEnumerable
@@ -101,22 +73,13 @@ namespace Microsoft.Office.Core
         {
             get
             {
-                string caption = Index as string;
-                if (caption != null)
+                string caption = (string)Index;
+                CommandBarControl found = items.FirstOrDefault(c => string.Equals(c.Caption, caption, StringComparison.OrdinalIgnoreCase));
+                if (found == null)
                 {
-                    CommandBarControl found = items.FirstOrDefault(c => string.Equals(c.Caption, caption, StringComparison.OrdinalIgnoreCase));
-                    if (found == null)
-                    {
-                        throw new ArgumentException("No control with caption '" + caption + "'.");
-                    }
-                    return found;
+                    throw new ArgumentException("No control with caption '" + caption + "'.");
                 }
-                int index = Convert.ToInt32(Index);
-                if (index < 1 || index > items.Count)
-                {
-                    throw new ArgumentOutOfRangeException("Index", "No control at index " + index + ".");
-                }
-                return items[index - 1];
+                return found;
             }
         }
 
@@ -154,14 +117,11 @@ namespace Microsoft.Office.Core
         internal CommandBarControl(CommandBarControls owner)
         {
             this.owner = owner;
-            Visible = true;
         }
 
         public string Caption { get; set; }
 
         public string Tag { get; set; }
-
-        public bool Visible { get; set; }
 
         public bool BeginGroup { get; set; }
 
@@ -189,10 +149,6 @@ namespace Microsoft.Office.Core
 
         public event _CommandBarButtonEvents_ClickEventHandler Click;
 
-        public int FaceId { get; set; }
-
-        public MsoButtonStyle Style { get; set; }
-
         internal void RaiseClick()
         {
             _CommandBarButtonEvents_ClickEventHandler handler = Click;
@@ -214,31 +170,6 @@ namespace Microsoft.Office.Core
 
         internal COMAddIns()
         {
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public COMAddIn Item(ref object Index)
-        {
-            string progId = Index as string;
-            if (progId != null)
-            {
-                COMAddIn found = items.FirstOrDefault(a => string.Equals(a.ProgId, progId, StringComparison.OrdinalIgnoreCase));
-                if (found == null)
-                {
-                    throw new ArgumentException("No COM add-in '" + progId + "'.");
-                }
-                return found;
-            }
-            int index = Convert.ToInt32(Index);
-            if (index < 1 || index > items.Count)
-            {
-                throw new ArgumentOutOfRangeException("Index", "No COM add-in at index " + index + ".");
-            }
-            return items[index - 1];
         }
 
         public COMAddIn Add(string ProgId, object AutomationObject)
@@ -265,12 +196,9 @@ namespace Microsoft.Office.Core
         internal COMAddIn(string progId)
         {
             ProgId = progId;
-            Description = progId;
         }
 
         public string ProgId { get; private set; }
-
-        public string Description { get; set; }
 
         public bool Connect { get; set; }
 

@@ -8,21 +8,17 @@ namespace Microsoft.Office.Interop.Excel
 {
     public enum XlColorIndex
     {
-        xlColorIndexAutomatic = -4105,
         xlColorIndexNone = -4142
     }
 
     public enum XlSaveAsAccessMode
     {
-        xlExclusive = 3,
-        xlNoChange = 1,
-        xlShared = 2
+        xlNoChange = 1
     }
 
     public enum XlReferenceStyle
     {
-        xlA1 = 1,
-        xlR1C1 = -4150
+        xlA1 = 1
     }
 
     public delegate void AppEvents_WorkbookOpenEventHandler(Workbook Wb);
@@ -75,7 +71,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public Sheets Sheets
         {
-            get { return RequireWorkbook().Sheets; }
+            get { return RequireWorkbook().Worksheets; }
         }
 
         public Sheets Worksheets
@@ -105,11 +101,6 @@ namespace Microsoft.Office.Interop.Excel
         public void CalculateFull()
         {
             Calculator.Recalculate(workbooks.Items.SelectMany(wb => wb.SheetList));
-        }
-
-        public void Calculate()
-        {
-            CalculateFull();
         }
 
         public bool RightClick(Range Target)
@@ -148,7 +139,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class Workbooks : IEnumerable
+    public class Workbooks
     {
         private readonly Application application;
         private readonly List<Workbook> items = new List<Workbook>();
@@ -167,29 +158,6 @@ namespace Microsoft.Office.Interop.Excel
         public int Count
         {
             get { return items.Count; }
-        }
-
-        public Workbook this[object Index]
-        {
-            get
-            {
-                string name = Index as string;
-                if (name != null)
-                {
-                    Workbook found = items.FirstOrDefault(wb => string.Equals(wb.Name, name, StringComparison.OrdinalIgnoreCase));
-                    if (found == null)
-                    {
-                        throw new ArgumentException("No open workbook named '" + name + "'.");
-                    }
-                    return found;
-                }
-                int index = Convert.ToInt32(Index);
-                if (index < 1 || index > items.Count)
-                {
-                    throw new ArgumentOutOfRangeException("Index", "No workbook at index " + index + ".");
-                }
-                return items[index - 1];
-            }
         }
 
         public Workbook Add(object Template)
@@ -212,11 +180,6 @@ namespace Microsoft.Office.Interop.Excel
             application.RaiseWorkbookOpen(workbook);
             return workbook;
         }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.ToList().GetEnumerator();
-        }
     }
 
     public class Workbook
@@ -231,19 +194,11 @@ namespace Microsoft.Office.Interop.Excel
             this.application = application;
             sheets = new Sheets(this);
             Name = name;
-            FullName = name;
         }
 
         public string Name { get; private set; }
 
-        public string FullName { get; private set; }
-
         public Sheets Worksheets
-        {
-            get { return sheets; }
-        }
-
-        public Sheets Sheets
         {
             get { return sheets; }
         }
@@ -253,7 +208,7 @@ namespace Microsoft.Office.Interop.Excel
             get { return activeSheet; }
         }
 
-        public Application Application
+        internal Application Application
         {
             get { return application; }
         }
@@ -289,7 +244,6 @@ namespace Microsoft.Office.Interop.Excel
         internal void SetFile(string fullPath)
         {
             Name = System.IO.Path.GetFileName(fullPath);
-            FullName = fullPath;
         }
 
         internal Worksheet AddSheet(string name, Worksheet before)
@@ -457,11 +411,6 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        public Range Cells
-        {
-            get { return new Range(this, 1, 1, A1.MaxRows, A1.MaxColumns); }
-        }
-
         public Application Application
         {
             get { return workbook.Application; }
@@ -491,14 +440,6 @@ namespace Microsoft.Office.Interop.Excel
         {
             workbook.SetActiveSheet(this);
             workbook.Activate();
-        }
-
-        public void Calculate()
-        {
-            if (enableCalculation)
-            {
-                Calculator.Recalculate(new[] { this });
-            }
         }
 
         internal void SetActiveCell(int row, int col)
@@ -612,16 +553,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return this; }
         }
 
-        public int Row
-        {
-            get { return Row1; }
-        }
-
-        public int Column
-        {
-            get { return Col1; }
-        }
-
         public int Count
         {
             get { return checked((int)CellCount); }
@@ -630,11 +561,6 @@ namespace Microsoft.Office.Interop.Excel
         public Worksheet Worksheet
         {
             get { return sheet; }
-        }
-
-        public Application Application
-        {
-            get { return sheet.Application; }
         }
 
         private long CellCount
@@ -659,17 +585,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public string get_Address(object RowAbsolute, object ColumnAbsolute, XlReferenceStyle ReferenceStyle, object External, object RelativeTo)
         {
-            bool rowAbs = Arg.Flag(RowAbsolute, true);
-            bool colAbs = Arg.Flag(ColumnAbsolute, true);
-            Range origin = RelativeTo as Range;
-            int baseRow = origin == null ? 1 : origin.Row1;
-            int baseCol = origin == null ? 1 : origin.Col1;
-            string address = A1.Format(Row1, Col1, Row2, Col2, rowAbs, colAbs, ReferenceStyle == XlReferenceStyle.xlR1C1, baseRow, baseCol);
-            if (Arg.Flag(External, false))
-            {
-                address = A1.SheetPrefix(sheet.Workbook.Name, sheet.Name) + "!" + address;
-            }
-            return address;
+            return A1.Format(Row1, Col1, Row2, Col2, Arg.Flag(RowAbsolute, true), Arg.Flag(ColumnAbsolute, true));
         }
 
         public object Select()

@@ -224,14 +224,6 @@ namespace Microsoft.Office.Interop.Excel
                     return "#VALUE!";
                 case Conv.ErrRef:
                     return "#REF!";
-                case -2146826246:
-                    return "#N/A";
-                case -2146826281:
-                    return "#DIV/0!";
-                case -2146826252:
-                    return "#NUM!";
-                case -2146826288:
-                    return "#NULL!";
                 default:
                     return code.ToString(CultureInfo.InvariantCulture);
             }
@@ -372,84 +364,19 @@ namespace Microsoft.Office.Interop.Excel
             return true;
         }
 
-        internal static string Format(int row1, int col1, int row2, int col2, bool rowAbs, bool colAbs, bool r1c1, int baseRow, int baseCol)
+        internal static string Format(int row1, int col1, int row2, int col2, bool rowAbs, bool colAbs)
         {
-            bool allCols = col1 == 1 && col2 == MaxColumns;
-            bool allRows = row1 == 1 && row2 == MaxRows;
-            if (allCols)
-            {
-                string first = RowPart(row1, rowAbs, r1c1, baseRow);
-                return r1c1 && row1 == row2 ? first : first + ":" + RowPart(row2, rowAbs, r1c1, baseRow);
-            }
-            if (allRows)
-            {
-                string first = ColPart(col1, colAbs, r1c1, baseCol);
-                return r1c1 && col1 == col2 ? first : first + ":" + ColPart(col2, colAbs, r1c1, baseCol);
-            }
-            string topLeft = CellPart(row1, col1, rowAbs, colAbs, r1c1, baseRow, baseCol);
+            string topLeft = CellPart(row1, col1, rowAbs, colAbs);
             if (row1 == row2 && col1 == col2)
             {
                 return topLeft;
             }
-            return topLeft + ":" + CellPart(row2, col2, rowAbs, colAbs, r1c1, baseRow, baseCol);
+            return topLeft + ":" + CellPart(row2, col2, rowAbs, colAbs);
         }
 
-        internal static string SheetPrefix(string workbookName, string sheetName)
+        private static string CellPart(int row, int col, bool rowAbs, bool colAbs)
         {
-            string text = "[" + workbookName + "]" + sheetName;
-            if (NeedsQuotes(workbookName) || NeedsQuotes(sheetName))
-            {
-                return "'" + text.Replace("'", "''") + "'";
-            }
-            return text;
-        }
-
-        private static bool NeedsQuotes(string name)
-        {
-            int row;
-            int col;
-            if (name.Length == 0 || char.IsDigit(name[0]) || ParsePart(name, out row, out col) != 0)
-            {
-                return true;
-            }
-            return name.Any(ch => !char.IsLetterOrDigit(ch) && ch != '_' && ch != '.');
-        }
-
-        private static string CellPart(int row, int col, bool rowAbs, bool colAbs, bool r1c1, int baseRow, int baseCol)
-        {
-            if (r1c1)
-            {
-                return RowPart(row, rowAbs, true, baseRow) + ColPart(col, colAbs, true, baseCol);
-            }
-            return ColPart(col, colAbs, false, baseCol) + RowPart(row, rowAbs, false, baseRow);
-        }
-
-        private static string RowPart(int row, bool abs, bool r1c1, int baseRow)
-        {
-            if (!r1c1)
-            {
-                return (abs ? "$" : "") + row.ToString(CultureInfo.InvariantCulture);
-            }
-            return "R" + Relative(row, abs, baseRow);
-        }
-
-        private static string ColPart(int col, bool abs, bool r1c1, int baseCol)
-        {
-            if (!r1c1)
-            {
-                return (abs ? "$" : "") + ColumnName(col);
-            }
-            return "C" + Relative(col, abs, baseCol);
-        }
-
-        private static string Relative(int index, bool abs, int baseIndex)
-        {
-            if (abs)
-            {
-                return index.ToString(CultureInfo.InvariantCulture);
-            }
-            int delta = index - baseIndex;
-            return delta == 0 ? "" : "[" + delta.ToString(CultureInfo.InvariantCulture) + "]";
+            return (colAbs ? "$" : "") + ColumnName(col) + (rowAbs ? "$" : "") + row.ToString(CultureInfo.InvariantCulture);
         }
 
         // 0: invalid, 1: cell (B2), 2: column only (B), 3: row only (2).
@@ -664,6 +591,16 @@ namespace Microsoft.Office.Interop.Excel
 
         private static object Evaluate(Worksheet sheet, string formula, HashSet<CellRef> precedents)
         {
+            object value;
+            int error;
+            if (TryEvaluateArgument(sheet, formula.Substring(1).Trim(), precedents, out value, out error))
+            {
+                return value;
+            }
+            if (error != Conv.ErrName)
+            {
+                return error;
+            }
             string name;
             List<string> args;
             double? multiplier;
@@ -671,6 +608,35 @@ namespace Microsoft.Office.Interop.Excel
             {
                 return Conv.ErrName;
             }
+            if (name.Equals("SUM", StringComparison.OrdinalIgnoreCase))
+            {
+                value = Sum(sheet, args, precedents);
+            }
+            else if (name.Equals("AcctMonth", StringComparison.OrdinalIgnoreCase))
+            {
+                value = AcctMonth(sheet, args, precedents);
+            }
+            else
+            {
+                value = Call(sheet, name, args, precedents);
+            }
+            if (value is int || !multiplier.HasValue)
+            {
+                return value;
+            }
+            if (value is double)
+            {
+                return (double)value * multiplier.Value;
+            }
+            if (value is bool)
+            {
+                return ((bool)value ? 1.0 : 0.0) * multiplier.Value;
+            }
+            return Conv.ErrValue;
+        }
+
+        private static object Call(Worksheet sheet, string name, List<string> args, HashSet<CellRef> precedents)
+        {
             object target;
             MethodInfo method = FindMethod(sheet.Application, name, args.Count, out target);
             if (method == null)
@@ -697,29 +663,87 @@ namespace Microsoft.Office.Interop.Excel
                     return Conv.ErrValue;
                 }
             }
-            object result;
             try
             {
-                result = method.Invoke(target, values);
+                return FromResult(method.Invoke(target, values));
             }
             catch (Exception)
             {
                 return Conv.ErrValue;
             }
-            object value = FromResult(result);
-            if (multiplier.HasValue)
+        }
+
+        // The workbook add-in's AcctMonth(n): the period n months from the current month, as text yyyyMM.
+        private static object AcctMonth(Worksheet sheet, List<string> args, HashSet<CellRef> precedents)
+        {
+            object raw;
+            object months;
+            int error;
+            if (args.Count != 1)
             {
-                if (value is double)
-                {
-                    return (double)value * multiplier.Value;
-                }
-                if (value is bool)
-                {
-                    return ((bool)value ? 1.0 : 0.0) * multiplier.Value;
-                }
                 return Conv.ErrValue;
             }
-            return value;
+            if (!TryEvaluateArgument(sheet, args[0], precedents, out raw, out error))
+            {
+                return error;
+            }
+            if (!TryConvert(raw, typeof(int), out months))
+            {
+                return Conv.ErrValue;
+            }
+            return DateTime.Now.AddMonths((int)months).ToString("yyyyMM", CultureInfo.InvariantCulture);
+        }
+
+        // SUM: numbers in referenced ranges (text, logical values and blanks ignored), other arguments as numbers.
+        private static object Sum(Worksheet sheet, List<string> args, HashSet<CellRef> precedents)
+        {
+            double total = 0;
+            foreach (string arg in args)
+            {
+                string sheetName;
+                int row1;
+                int col1;
+                int row2;
+                int col2;
+                object value;
+                int error;
+                if (A1.TryParse(arg, out sheetName, out row1, out col1, out row2, out col2))
+                {
+                    Worksheet target = sheetName == null ? sheet : sheet.Workbook.FindSheet(sheetName);
+                    if (target == null)
+                    {
+                        return Conv.ErrRef;
+                    }
+                    for (int r = row1; r <= row2; r++)
+                    {
+                        for (int c = col1; c <= col2; c++)
+                        {
+                            value = CellValue(target, r, c, precedents);
+                            if (value is int)
+                            {
+                                return value;
+                            }
+                            if (value is double)
+                            {
+                                total += (double)value;
+                            }
+                        }
+                    }
+                }
+                else if (!TryEvaluateArgument(sheet, arg, precedents, out value, out error))
+                {
+                    return error;
+                }
+                else if (!TryConvert(value, typeof(double), out value))
+                {
+                    return Conv.ErrValue;
+                }
+                else
+                {
+                    total += (double)value;
+                }
+            }
+            return total;
         }
 
         private static bool TryParseCall(string formula, out string name, out List<string> args, out double? multiplier)
@@ -884,14 +908,19 @@ namespace Microsoft.Office.Interop.Excel
                 error = Conv.ErrRef;
                 return false;
             }
-            precedents.Add(new CellRef(target, row1, col1));
-            Cell cell = target.GetCell(row1, col1, false);
+            value = CellValue(target, row1, col1, precedents) ?? "";
+            return true;
+        }
+
+        private static object CellValue(Worksheet target, int row, int col, HashSet<CellRef> precedents)
+        {
+            precedents.Add(new CellRef(target, row, col));
+            Cell cell = target.GetCell(row, col, false);
             if (cell != null && cell.Formula != null && !cell.Computed && !cell.Computing && target.EnableCalculation)
             {
                 Compute(target, cell);
             }
-            value = CellText.ValueOf(cell) ?? "";
-            return true;
+            return CellText.ValueOf(cell);
         }
 
         private static bool TryConvert(object value, Type type, out object result)
@@ -972,7 +1001,7 @@ namespace Microsoft.Office.Interop.Excel
             foreach (Worksheet sheet in workbook.SheetList)
             {
                 Range active = sheet.ActiveCellRange;
-                Line(text, "Sheet", sheet.Name, A1.CellName(active.Row, active.Column));
+                Line(text, "Sheet", sheet.Name, A1.CellName(active.Row1, active.Col1));
                 foreach (KeyValuePair<(int Row, int Col), Cell> pair in sheet.Store.OrderBy(p => p.Key.Row).ThenBy(p => p.Key.Col))
                 {
                     Cell cell = pair.Value;

@@ -11,7 +11,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public enum RibbonControlSize
     {
-        RibbonControlSizeRegular = 0,
         RibbonControlSizeLarge = 1
     }
 
@@ -19,29 +18,16 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonControlEventArgs : EventArgs
     {
-        public RibbonControlEventArgs(RibbonControl control)
-        {
-            Control = control;
-        }
-
-        public RibbonControl Control { get; private set; }
     }
 
     public class RibbonBase : Component, IRibbonExtension
     {
         private readonly List<RibbonTab> tabs = new List<RibbonTab>();
 
-        public RibbonBase()
-        {
-            RibbonType = "Microsoft.Excel.Workbook";
-        }
-
         public IList<RibbonTab> Tabs
         {
             get { return tabs; }
         }
-
-        public string RibbonType { get; set; }
     }
 
     public class RibbonTab
@@ -74,21 +60,9 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonControl
     {
-        public RibbonControl()
-        {
-            Enabled = true;
-            Visible = true;
-        }
-
         public string Name { get; set; }
 
         public string Label { get; set; }
-
-        public bool Enabled { get; set; }
-
-        public bool Visible { get; set; }
-
-        public object Tag { get; set; }
     }
 
     public class RibbonButton : RibbonControl
@@ -106,7 +80,7 @@ namespace Microsoft.Office.Tools.Ribbon
             RibbonControlEventHandler handler = Click;
             if (handler != null)
             {
-                handler(this, new RibbonControlEventArgs(this));
+                handler(this, new RibbonControlEventArgs());
             }
         }
     }

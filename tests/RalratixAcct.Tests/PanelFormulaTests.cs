@@ -74,7 +74,7 @@ namespace Ralratix.AcctAddIn.Tests
                 Excel.Worksheet sheet2 = (Excel.Worksheet)h.App.Worksheets.Add(M, M, 1, M);
                 sheet2.Name = "Sheet2";
                 sheet2.get_Range("A1", M).Formula = "1";
-                sheet2.get_Range("A2", M).Formula = "202403";
+                sheet2.get_Range("A2", M).Formula = "=AcctMonth(-1)";
                 ((Excel.Worksheet)h.App.Worksheets["Sheet1"]).Activate();
                 h.Cell("B1").Formula = "1001";
                 h.OpenPanel();
@@ -93,6 +93,7 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal(new[] { "科目代码", "科目名称", "='Sheet2'!A2" }, Row(h, 4, 3));
                 Assert.Equal(new[] { "=B1", "=AcctName(B1, \"1\")",
                     "=AcctData(B1, \"QCJ\", 'Sheet2'!A2, 'Sheet2'!A1, \"*\")*0.001" }, Row(h, 5, 3));
+                Assert.Equal(new[] { DateTime.Now.AddMonths(-1).ToString("yyyyMM"), "1001" }, new[] { h.Text("C4"), h.Text("A5") });
                 double figure = (double)h.Cell("C5").Value2;
                 Assert.InRange(figure, 0.0, 100.0);
             }
@@ -111,6 +112,7 @@ namespace Ralratix.AcctAddIn.Tests
                 h.SelectItems("lstRelativePeriod", 0, 1);
                 Insert(h, "A1");
                 Assert.Equal(new[] { "=AcctMonth(0)", "=AcctMonth(-1)" }, Row(h, 1, 2));
+                Assert.Equal(new[] { Period(h, 0), Period(h, 1) }, new[] { h.Text("A1"), h.Text("B1") });
                 Assert.Equal(new[] { Fx("1001", "QCJ", "0"), Fx("1001", "QCJ", "-1") }, Row(h, 2, 2));
                 Assert.IsType<double>(h.Cell("B2").Value2);
 
@@ -220,6 +222,7 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal("6602", h.Formula("A10"));
                 Assert.Equal("=AcctData(\"6602\", \"QMD\", F2, B2, \"*\")", h.Formula("H10"));
                 Assert.Equal(new[] { "合计", "=SUM(C4:C10)" }, new[] { h.Formula("B11"), h.Formula("C11") });
+                Assert.Equal(Enumerable.Range(4, 7).Sum(r => (double)h.Cell("C" + r).Value2), (double)h.Cell("C11").Value2, 6);
             }
         }
 
