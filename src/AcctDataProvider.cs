@@ -938,7 +938,7 @@ namespace Ralratix.AcctAddIn
                     strKey = Period + "|" + AccountSetCode + "|" + CurrencyCode;
 
                     if (BatchData.ContainsKey(strKey))
-                        BatchData[strKey] = BatchData[strKey] + "#" + AccountCode + "|" + DataItem;
+                        BatchData[strKey] = BatchData[strKey] + "\n" + AccountCode + "|" + DataItem;
                     else
                         BatchData.Add(strKey, AccountCode + "|" + DataItem);
                 }
@@ -962,7 +962,7 @@ namespace Ralratix.AcctAddIn
                     string Accounts = "";
                     string DataItemText = "";
 
-                    string[] AccountItemList = ((string)Data.Value).Split(new char[] { '#' });
+                    string[] AccountItemList = ((string)Data.Value).Split(new char[] { '\n' });
                     foreach (string AccountItem in AccountItemList)
                     {
                         if (AccountItem.Trim() == "") continue;
@@ -1076,7 +1076,7 @@ namespace Ralratix.AcctAddIn
                         strAcctCode = "'" + Codes[2].Replace("'", "''") + AcctCond2 + "'";
                     }
 
-                    string strKey = strAcct + "-" + strClass;
+                    string strKey = strAcct + "-" + strClass + (nPos > 0 ? "-" + strAcctCode : "");
                     if (BatchData.ContainsKey(strKey))
                     {
                         string strTmp = (string)BatchData[strKey];

@@ -113,7 +113,8 @@ namespace Ralratix.AcctAddIn
                 string[] acctSubItems = Acct.Split('-');
                 sMainAcct = acctSubItems[0];
                 sSubClass = acctSubItems[1];
-                sSubCode = acctSubItems[2];
+                if (acctSubItems.Length > 2)
+                    sSubCode = acctSubItems[2];
             }
             else
             {

@@ -47,8 +47,8 @@ namespace Ralratix.AcctAddIn
 
             Rectangle rectClear = new Rectangle(LastTabRect.X + LastTabRect.Width, LastTabRect.Y - 4, rect.Width-LastTabRect.X-LastTabRect.Width+6, LastTabRect.Height+4);
 
-            SolidBrush sbClear = new SolidBrush(backcolor);
-            e.Graphics.FillRectangle(sbClear, rectClear);
+            using (SolidBrush sbClear = new SolidBrush(backcolor))
+                e.Graphics.FillRectangle(sbClear, rectClear);
 
             DrawItemEventArgs newEvent = new DrawItemEventArgs(e.Graphics, e.Font, e.Bounds, e.Index, state, Color.White, backcolor);
             newEvent.DrawBackground();
@@ -56,8 +56,9 @@ namespace Ralratix.AcctAddIn
             try
             {
                 Assembly assem = Assembly.GetExecutingAssembly();
-                Image img = Image.FromStream(assem.GetManifestResourceStream("GarravexActiveN.Image.TabA.bmp"));
-                e.Graphics.DrawImage(img, newEvent.Bounds); //to fill around the drawing(make lines between tabs)
+                using (System.IO.Stream stream = assem.GetManifestResourceStream("GarravexActiveN.Image.TabA.bmp"))
+                using (Image img = Image.FromStream(stream))
+                    e.Graphics.DrawImage(img, newEvent.Bounds); //to fill around the drawing(make lines between tabs)
                 string imgname;
                 if (TabStyle == 1)
                 {
@@ -72,8 +73,9 @@ namespace Ralratix.AcctAddIn
                     imgname = "TabC.bmp";
                 }
 
-                img = Image.FromStream(assem.GetManifestResourceStream("GarravexActiveN.Image." + imgname));
-                e.Graphics.DrawImage(img, rectClear);
+                using (System.IO.Stream stream = assem.GetManifestResourceStream("GarravexActiveN.Image." + imgname))
+                using (Image img = Image.FromStream(stream))
+                    e.Graphics.DrawImage(img, rectClear);
             }
             catch
             { }

@@ -34,10 +34,10 @@ namespace Ralratix.AcctAddIn
                 string cellAddr = key.ToString();
                 Excel.Range Wk_Cell = GlobalData.gbExcelApp.get_Range(cellAddr, cellAddr);
                 CellBasic CellAtt = (CellBasic)(vOldExcelValue[cellAddr]);
-                // Formula is restored before Value2, so for a cell that held a constant the stored
-                // value is what remains.
-                Wk_Cell.Formula = CellAtt.Formula;
+                // Value2 is restored before Formula, so a cell that held a formula gets the formula
+                // back and not its last computed value.
                 Wk_Cell.Value2 = CellAtt.Value2;
+                Wk_Cell.Formula = CellAtt.Formula;
                 Wk_Cell.Interior.ColorIndex = CellAtt.ColorIndex;
                 Wk_Cell.WrapText = CellAtt.WrapText;
                 Wk_Cell.NumberFormat = CellAtt.NumberFormat;

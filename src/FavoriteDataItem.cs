@@ -130,15 +130,15 @@ namespace Ralratix.AcctAddIn
             if (File.Exists(FAVORITE_FILE))
             {
                 xDoc.Load(FAVORITE_FILE);
-                // When the file holds no Favorite element, the else branch below adds a new root
-                // to the loaded document.
+                // When the file holds no Favorite element, the block below adds one under the
+                // loaded document's root.
                 baseRoot = xDoc.SelectSingleNode("//Favorite");
             }
             if (baseRoot == null)
             {
                 baseRoot = xDoc.CreateElement(FAVORITE_NODE_NAME);
                 baseRoot.AppendChild(xDoc.CreateElement("Acct"));
-                xDoc.AppendChild(baseRoot);
+                (xDoc.DocumentElement ?? (XmlNode)xDoc).AppendChild(baseRoot);
             }
 
             XmlNode fNode = xDoc.SelectSingleNode("//Favorite//" + FavoriteGroup);

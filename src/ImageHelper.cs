@@ -14,19 +14,19 @@ namespace Ralratix.AcctAddIn {
 		}
 
 		public static Image GetEmbedImage(string ImageName) {
-			Stream imgstream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Ralratix.AcctAddIn.Image." + ImageName);
-			Image img = Image.FromStream(imgstream);
-			imgstream.Close();
-			return img;
+			using (Stream imgstream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Ralratix.AcctAddIn.Image." + ImageName))
+			using (Image img = Image.FromStream(imgstream)) {
+				return new Bitmap(img);
+			}
 		}
 
 		public static Image GetImageFromFile(string ImageFileName) {
 			// Opened read-only, so a file held by another reader can still be shared. A missing
 			// file throws FileNotFoundException.
-			FileStream imgstream = new FileStream(ImageFileName, FileMode.Open, FileAccess.Read);
-			Image img = Image.FromStream(imgstream);
-			imgstream.Close();
-			return img;
+			using (FileStream imgstream = new FileStream(ImageFileName, FileMode.Open, FileAccess.Read))
+			using (Image img = Image.FromStream(imgstream)) {
+				return new Bitmap(img);
+			}
 		}
 	}
 }

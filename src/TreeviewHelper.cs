@@ -249,7 +249,6 @@ namespace Ralratix.AcctAddIn
             if (IngoreSubSection)
             {
                 SubSectionNode = SectionNode;
-                return;
             }
             else
             {
@@ -522,7 +521,8 @@ namespace Ralratix.AcctAddIn
         public static string GetNodFullName(TreeNode CurNode)
         {
             string FullName = "";
-            string[] NodeNames = TreeviewHelper.GetNodeParentName(CurNode).Split('*');
+            string[] NodeNames = TreeviewHelper.GetNodeParentName(CurNode).Split(new string[] { " * " }, StringSplitOptions.None);
+            Array.Reverse(NodeNames);
             foreach (string NodeName in NodeNames)
             {
                 if (FullName == "")
@@ -611,7 +611,7 @@ namespace Ralratix.AcctAddIn
 
             TvAcct.removePaintFromNodes();
             TreeNode tnOld = TvAcct.SelectedNode;
-            for (int i = 0; i < TvAcct.SelectedNodes.Count; i++)
+            for (int i = TvAcct.SelectedNodes.Count - 1; i >= 0; i--)
             {
                 TreeNode Selected = (TreeNode)TvAcct.SelectedNodes[i];
                 if (IsSpecialNode(Selected))

@@ -24,6 +24,7 @@ namespace Ralratix.AcctAddIn
         {
             XmlDocument XmlDoc = new XmlDocument();
             XmlDoc.XmlResolver = null;
+            XmlDoc.PreserveWhitespace = true;
             XmlDoc.Load(GlobalData.CONFIG_FILE);
 
             XmlElement elemRoot = (XmlElement)XmlDoc.SelectSingleNode("//" + SectionName);
@@ -36,8 +37,6 @@ namespace Ralratix.AcctAddIn
             }
             
             elemRoot.SetAttribute(ItemName, ItemValue);
-
-            XmlDoc.PreserveWhitespace = true;
 
             // Rewrites the whole config file as UTF-16, replacing any previous encoding.
             XmlTextWriter xmlwriter = new XmlTextWriter(GlobalData.CONFIG_FILE, System.Text.Encoding.Unicode);

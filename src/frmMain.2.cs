@@ -250,14 +250,20 @@ namespace Ralratix.AcctAddIn
                 // Alerts are off so SaveAs does not stop on a prompt, such as replacing an
                 // existing file or a format warning. The user's setting is restored afterwards.
                 vExcelApp.DisplayAlerts=false;
-                // SaveAs gets only the file name, so Excel picks the format. The extension chosen
-                // in the dialog, ".xlsx" by default, decides what is written.
-                vExcelApp.ActiveWorkbook.SaveAs(vFileName,missing,
-                    missing,missing,missing,missing,
-                    Excel.XlSaveAsAccessMode.xlNoChange,
-                    missing,missing,missing,missing,missing);
-
-                vExcelApp.DisplayAlerts=IsAlert;
+                // The format follows the type chosen in the dialog, so an .xls file is written in
+                // the older workbook format.
+                try
+                {
+                    vExcelApp.ActiveWorkbook.SaveAs(vFileName,
+                        saveFileDialog1.FilterIndex==2 ? Excel.XlFileFormat.xlExcel8 : Excel.XlFileFormat.xlOpenXMLWorkbook,
+                        missing,missing,missing,missing,
+                        Excel.XlSaveAsAccessMode.xlNoChange,
+                        missing,missing,missing,missing,missing);
+                }
+                finally
+                {
+                    vExcelApp.DisplayAlerts=IsAlert;
+                }
             }
             catch(Exception exp)
             {
@@ -302,14 +308,16 @@ namespace Ralratix.AcctAddIn
                                     // carry a different path keep it.
                                     if(vPath==String.Empty)
                                     {
-                                        int vPos=fmt.IndexOf("!");
-                                        // Substring(1, vPos) starts after the leading "=" and runs
-                                        // up to and including the first "!". For
-                                        // "='D:\x\RalratixFunctions.xlam'!Fn(A1)" the "!" sits at
-                                        // index 29, so characters 1 to 29 are taken:
+                                        int vName=fmt.IndexOf("RalratixFunctions.xlam");
+                                        int vPos=fmt.IndexOf("!",vName);
+                                        // The path runs from its opening quote, or from the start
+                                        // of the operand when it is not quoted, up to and
+                                        // including the "!" after the add-in file name. For
+                                        // "=B2+'D:\x\RalratixFunctions.xlam'!Fn(A1)" it is
                                         // "'D:\x\RalratixFunctions.xlam'!". That prefix is then
                                         // stripped from every matching formula.
-                                        vPath=fmt.Substring(1,vPos);
+                                        int vStart=fmt[vPos-1]=='\'' ? fmt.LastIndexOf('\'',vName) : fmt.LastIndexOfAny("=(,+-*/&^<> ".ToCharArray(),vName)+1;
+                                        vPath=fmt.Substring(vStart,vPos-vStart+1);
                                     }
                                     if(vPath!=String.Empty)
                                     {
@@ -404,14 +412,14 @@ namespace Ralratix.AcctAddIn
                 Excel.Range vCell = vExcelApp.ActiveCell;
                 string vID = ((AcctDBInfo)cboAcctSets.SelectedItem).AcctCode;
                 // Yonyou account sets are identified by set code plus year, so the stored code
-                // becomes "code-year", for example "001-2015". The name is then stripped of that
-                // combined string.
+                // becomes "code-year", for example "001-2015". The name is stripped of the set
+                // code alone.
                 if(vAcctProvider.IndexOf("用友")>=0)
                 {
                     // 用友存入账套编码之外，还有一个账套年份编码
 					vID = vID + "-" + cboAcctSetYear.SelectedItem.ToString();
                 }
-                string vValue = RemoveKeyFromText(((AcctDBInfo)cboAcctSets.SelectedItem).AcctName, vID);
+                string vValue = RemoveKeyFromText(((AcctDBInfo)cboAcctSets.SelectedItem).AcctName, ((AcctDBInfo)cboAcctSets.SelectedItem).AcctCode);
 
                 string[] valueArray = new string[2];
                 valueArray[0] = "'" + vID;

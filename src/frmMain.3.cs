@@ -264,7 +264,7 @@ namespace Ralratix.AcctAddIn
             ExcelHelper.SetCellValue(range0.get_Offset(0, 3), "科目变动汇总表", ColorIndexTitle);
             range0 = range0.get_Offset(1, 0);
 
-            string sAcctSet = "=AcctSetName(\"" + vAcctSetCode + "\")";
+            string sAcctSet = "=AcctSetName(AcctSetCode)";
             string[] RelateValues;
             Range rangeAcctAddr;
             string sAddress;
@@ -287,6 +287,7 @@ namespace Ralratix.AcctAddIn
                 sAddress = ExcelHelper.GetCellAddress(rangeAcctAddr);
                 sAcctSetAddress = ExcelHelper.GetCellAddress(range0.get_Offset(0, 1));
                 sAcctName = sAcctName.Replace("AcctCode", sAddress);
+                sAcctSet = sAcctSet.Replace("AcctSetCode", sAcctSetAddress);
                 RelateValues = new string[] { "账套", "'" + vAcctSetCode, sAcctSet,"", "会计科目", sAcct, sAcctName };
             }
             ExcelHelper.InsertRange(range0, true, RelateValues);
@@ -755,7 +756,7 @@ namespace Ralratix.AcctAddIn
         {
             string sWebVer = RalratixWeb.ReadWebVersion();
             string sLocalVer = XMLTextHelper.GetLocalVerion();
-            if (sWebVer.CompareTo(sLocalVer) > 0)
+            if (new Version(sWebVer).CompareTo(new Version(sLocalVer)) > 0)
             {
                 return sWebVer;
             }

@@ -33,6 +33,7 @@ namespace Ralratix.AcctAddIn
                     InsertAcctSub(vSubClassCode, vSubClassName, vAccts, vSubItems);
                     
                 }
+                vForm.Dispose();
             }
             catch (Exception ex)
             {

@@ -426,15 +426,13 @@ namespace Ralratix.AcctAddIn
 		/// <param name="e"></param>
 		private void btnCancelFormula_Click(object sender, System.EventArgs e)
 		{
-			// The cancel flag is set and then cleared again in this same handler. Only checks that
-			// run between those two lines can see it as true.
+			// The cancel flag stays set until the next insertion starts.
 			vActionCanceled = true;
 			try
 			{
 				btnInsertFormula.Visible = true;
 				btnCancelFormula.Visible = false;
 
-				vActionCanceled = false;
 				statusLeft.Text = "ready";
 				this.Cursor =Cursors.Default;
 			}
@@ -448,6 +446,7 @@ namespace Ralratix.AcctAddIn
 		/// </summary>
 		private void ThreadInsertFormula()
 		{
+			vActionCanceled = false;
 			statusLeft.Text = "正插入公式.........";
 			try
 			{

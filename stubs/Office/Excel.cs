@@ -21,6 +21,12 @@ namespace Microsoft.Office.Interop.Excel
         xlA1 = 1
     }
 
+    public enum XlFileFormat
+    {
+        xlOpenXMLWorkbook = 51,
+        xlExcel8 = 56
+    }
+
     public delegate void AppEvents_WorkbookOpenEventHandler(Workbook Wb);
 
     public delegate void AppEvents_SheetBeforeRightClickEventHandler(object Sh, Range Target, ref bool Cancel);
@@ -194,9 +200,12 @@ namespace Microsoft.Office.Interop.Excel
             this.application = application;
             sheets = new Sheets(this);
             Name = name;
+            this.FileFormat = XlFileFormat.xlOpenXMLWorkbook;
         }
 
         public string Name { get; private set; }
+
+        public XlFileFormat FileFormat { get; private set; }
 
         public Sheets Worksheets
         {
@@ -234,6 +243,10 @@ namespace Microsoft.Office.Interop.Excel
             }
             WorkbookFile.Write(this, fullPath);
             SetFile(fullPath);
+            if (FileFormat is XlFileFormat)
+            {
+                this.FileFormat = (XlFileFormat)FileFormat;
+            }
         }
 
         public void Activate()

@@ -76,7 +76,7 @@ namespace Ralratix.AcctAddIn.Tests
             using (AddInHarness h = new AddInHarness())
             {
                 h.OpenPanel();
-                h.Cell("A1").Formula = "old";
+                h.Cell("A1").Formula = "=AcctMonth(0)";
                 h.Cell("A1").Select();
 
                 h.ClickMenu("mnuInsertDataName");
@@ -84,7 +84,7 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal("期初借方余额", h.Formula("A2"));
 
                 h.ClickMenu("mnuUndo");
-                Assert.Equal("old", h.Formula("A1"));
+                Assert.Equal("=AcctMonth(0)", h.Formula("A1"));
                 Assert.Equal("", h.Formula("A2"));
             }
         }

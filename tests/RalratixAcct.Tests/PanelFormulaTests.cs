@@ -240,7 +240,7 @@ namespace Ralratix.AcctAddIn.Tests
                 h.ClickMenu("mnuInsertAcctVary");
 
                 Assert.Equal("科目变动汇总表", h.Formula("D1"));
-                Assert.Equal(new[] { "账套", "1", "=AcctSetName(\"1\")", "", "会计科目", "1001", "=AcctName(F2, \"1\")" }, Row(h, 2, 7));
+                Assert.Equal(new[] { "账套", "1", "=AcctSetName(B2)", "", "会计科目", "1001", "=AcctName(F2, \"1\")" }, Row(h, 2, 7));
                 Assert.Equal(new[] { "会计期间", "期初借方余额" }, Row(h, 3, 2));
                 Assert.Equal(new[] { p0, "=AcctData(F2, \"QCJ\", A4, B2, \"*\")" }, Row(h, 4, 2));
                 Assert.Equal("=AcctData(F2, \"QMD\", A5, B2, \"*\")", h.Formula("G5"));
@@ -251,7 +251,7 @@ namespace Ralratix.AcctAddIn.Tests
                 h.Cell("A20").Select();
                 h.ClickMenu("mnuInsertAcctVary");
                 Assert.Equal(new[] { "会计科目", "1001", "=AcctName(B21, \"1\")" }, Row(h, 21, 3));
-                Assert.Equal(new[] { "账套", "1", "=AcctSetName(\"1\")", "", "", "币种", "* 本位币" }, Row(h, 22, 7));
+                Assert.Equal(new[] { "账套", "1", "=AcctSetName(B22)", "", "", "币种", "* 本位币" }, Row(h, 22, 7));
                 Assert.Equal(new[] { p0, "=AcctData(B21, \"QCJ\", A24, B22, \"*\")" }, Row(h, 24, 2));
                 Assert.IsType<double>(h.Cell("B24").Value2);
             }
@@ -365,6 +365,23 @@ namespace Ralratix.AcctAddIn.Tests
                 Assert.Equal(figure, cell.Value2);
                 Assert.Equal(figure.ToString(System.Globalization.CultureInfo.InvariantCulture), cell.Formula);
                 Assert.Equal("数据项名：", ((Excel.Worksheet)saved.Worksheets[1]).get_Range("A1", M).Formula);
+
+                string older = Path.Combine(AddInHarness.WorkDir, "values.xls");
+                File.Delete(older);
+                SaveFileDialog dialog = h.Ctl<SaveFileDialog>("saveFileDialog1");
+                dialog.FileName = "";
+                dialog.FilterIndex = 2;
+                h.ClickMenu("mnuSaveValueOnly", d => Ui.ChooseFile(d, older));
+                Assert.Equal(Excel.XlFileFormat.xlExcel8, h.App.ActiveWorkbook.FileFormat);
+
+                using (new FileStream(older, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    Ui.Messages.Clear();
+                    dialog.FileName = "";
+                    h.ClickMenu("mnuSaveValueOnly", d => Ui.ChooseFile(d, older));
+                    Assert.Contains(older, Ui.Messages.Last());
+                    Assert.True(h.App.DisplayAlerts);
+                }
             }
         }
 
@@ -375,15 +392,16 @@ namespace Ralratix.AcctAddIn.Tests
             {
                 h.OpenPanel();
                 string withPath = "='D:\\x\\RalratixFunctions.xlam'!" + Fx("1001", "QM", "202403").Substring(1);
-                h.Cell("A1").Formula = withPath;
+                h.Cell("A1").Formula = "='Sheet1'!C5+" + withPath.Substring(1);
+                h.Cell("A2").Formula = withPath;
                 h.Cell("B2").Formula = withPath.Replace("QM", "JF");
-                Assert.Equal("#NAME?", h.Text("A1"));
+                Assert.Equal("#NAME?", h.Text("A2"));
 
                 try
                 {
                     Ui.Answer = DialogResult.No;
                     h.ClickMenu("mnuRemovePath");
-                    Assert.Equal(withPath, h.Formula("A1"));
+                    Assert.Equal(withPath, h.Formula("A2"));
                 }
                 finally
                 {
@@ -392,9 +410,10 @@ namespace Ralratix.AcctAddIn.Tests
                 h.ClickMenu("mnuRemovePath");
 
                 Assert.Equal(2, Ui.Messages.Count);
-                Assert.Equal(Fx("1001", "QM", "202403"), h.Formula("A1"));
+                Assert.Equal("='Sheet1'!C5+" + Fx("1001", "QM", "202403").Substring(1), h.Formula("A1"));
+                Assert.Equal(Fx("1001", "QM", "202403"), h.Formula("A2"));
                 Assert.Equal(Fx("1001", "JF", "202403"), h.Formula("B2"));
-                Assert.IsType<double>(h.Cell("A1").Value2);
+                Assert.IsType<double>(h.Cell("A2").Value2);
             }
         }
 
