@@ -133,12 +133,10 @@ namespace Ralratix.AcctAddIn
         private ToolStripSeparator toolStripSeparator20;
 
         /// <summary>
-        /// Designer-generated layout. Sizes and the timer interval come from the MAX_YEAR,
-        /// MAX_PERIODS and MAX_FORMULA constants, so changing those constants also resizes combo
-        /// boxes and the toolbar and retunes timerExcelEventHandler. Several menu items reuse one
-        /// handler: mnuResetForm1 and mnuResetForm2 call the top menu's reset handlers, and
-        /// mnuInsertFormula1 calls btnInsertFormula_Click. All four skin items and their separator
-        /// share mnuLightBlue_Click. lstAbsPeriod, lstRelativePeriod and panelRange sit on the same
+        /// Designer-generated layout. Several menu items reuse one handler: mnuResetForm1 and
+        /// mnuResetForm2 call the top menu's reset handlers, and mnuInsertFormula1 calls
+        /// btnInsertFormula_Click. All four skin items and their separator share
+        /// mnuLightBlue_Click. lstAbsPeriod, lstRelativePeriod and panelRange sit on the same
         /// bounds (77,12,133x112), so showing more than one at a time hides the others.
         /// btnCancelFormula has the same bounds as btnInsertFormula and starts hidden.
         /// </summary>
@@ -385,7 +383,7 @@ namespace Ralratix.AcctAddIn
             this.toolBarButton3,
             this.tbtnHelp,
             this.tbtnExit});
-            this.toolBar1.ButtonSize = new System.Drawing.Size(MAX_YEAR, MAX_YEAR);
+            this.toolBar1.ButtonSize = new System.Drawing.Size(20, 20);
             this.toolBar1.ContextMenuStrip = this.contextMenuTop;
             this.toolBar1.Dock = System.Windows.Forms.DockStyle.None;
             this.toolBar1.DropDownArrows = true;
@@ -783,7 +781,7 @@ namespace Ralratix.AcctAddIn
             this.cboDateSheet.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboDateSheet.Location = new System.Drawing.Point(77, 127);
             this.cboDateSheet.Name = "cboDateSheet";
-            this.cboDateSheet.Size = new System.Drawing.Size(100, MAX_YEAR);
+            this.cboDateSheet.Size = new System.Drawing.Size(100, 20);
             this.cboDateSheet.TabIndex = 8;
             // 
             // txtDateByCell
@@ -938,17 +936,17 @@ namespace Ralratix.AcctAddIn
             "10",
             "11",
             "12"});
-            this.cboEndMonth.Location = new System.Drawing.Point(75, MAX_PERIODS);
+            this.cboEndMonth.Location = new System.Drawing.Point(75, 60);
             this.cboEndMonth.Name = "cboEndMonth";
-            this.cboEndMonth.Size = new System.Drawing.Size(36, MAX_YEAR);
+            this.cboEndMonth.Size = new System.Drawing.Size(36, 20);
             this.cboEndMonth.TabIndex = 33;
             // 
             // cboEndYear
             // 
             this.cboEndYear.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cboEndYear.Location = new System.Drawing.Point(5, MAX_PERIODS);
+            this.cboEndYear.Location = new System.Drawing.Point(5, 60);
             this.cboEndYear.Name = "cboEndYear";
-            this.cboEndYear.Size = new System.Drawing.Size(51, MAX_YEAR);
+            this.cboEndYear.Size = new System.Drawing.Size(51, 20);
             this.cboEndYear.TabIndex = 6;
             // 
             // cboStartMonth
@@ -969,7 +967,7 @@ namespace Ralratix.AcctAddIn
             "12"});
             this.cboStartMonth.Location = new System.Drawing.Point(75, 21);
             this.cboStartMonth.Name = "cboStartMonth";
-            this.cboStartMonth.Size = new System.Drawing.Size(36, MAX_YEAR);
+            this.cboStartMonth.Size = new System.Drawing.Size(36, 20);
             this.cboStartMonth.TabIndex = 31;
             // 
             // label15
@@ -1001,7 +999,7 @@ namespace Ralratix.AcctAddIn
             this.cboStartYear.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboStartYear.Location = new System.Drawing.Point(5, 21);
             this.cboStartYear.Name = "cboStartYear";
-            this.cboStartYear.Size = new System.Drawing.Size(51, MAX_YEAR);
+            this.cboStartYear.Size = new System.Drawing.Size(51, 20);
             this.cboStartYear.TabIndex = 1;
             // 
             // lstAbsPeriod
@@ -1087,7 +1085,7 @@ namespace Ralratix.AcctAddIn
             "   "});
             this.cboCurrency.Location = new System.Drawing.Point(75, 140);
             this.cboCurrency.Name = "cboCurrency";
-            this.cboCurrency.Size = new System.Drawing.Size(133, MAX_YEAR);
+            this.cboCurrency.Size = new System.Drawing.Size(133, 20);
             this.cboCurrency.TabIndex = 5;
             this.toolTip1.SetToolTip(this.cboCurrency, "指定取哪个币种数据");
             this.cboCurrency.SelectedIndexChanged += new System.EventHandler(this.cboCurrency_SelectedIndexChanged);
@@ -1112,7 +1110,7 @@ namespace Ralratix.AcctAddIn
             this.txtSearch.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.txtSearch.Location = new System.Drawing.Point(114, 10);
             this.txtSearch.Name = "txtSearch";
-            this.txtSearch.Size = new System.Drawing.Size(62, MAX_YEAR);
+            this.txtSearch.Size = new System.Drawing.Size(62, 20);
             this.txtSearch.TabIndex = 2;
             this.toolTip1.SetToolTip(this.txtSearch, "查找会计科目");
             // 
@@ -1130,7 +1128,7 @@ namespace Ralratix.AcctAddIn
             "0.000001"});
             this.cboScale.Location = new System.Drawing.Point(40, 32);
             this.cboScale.Name = "cboScale";
-            this.cboScale.Size = new System.Drawing.Size(68, MAX_YEAR);
+            this.cboScale.Size = new System.Drawing.Size(68, 20);
             this.cboScale.TabIndex = 5;
             this.toolTip1.SetToolTip(this.cboScale, "函数结果收放比例");
             // 
@@ -1155,7 +1153,7 @@ namespace Ralratix.AcctAddIn
             this.txtSelectedAcct.Location = new System.Drawing.Point(70, 9);
             this.txtSelectedAcct.Name = "txtSelectedAcct";
             this.txtSelectedAcct.ReadOnly = true;
-            this.txtSelectedAcct.Size = new System.Drawing.Size(133, MAX_YEAR);
+            this.txtSelectedAcct.Size = new System.Drawing.Size(133, 20);
             this.txtSelectedAcct.TabIndex = 3;
             this.toolTip1.SetToolTip(this.txtSelectedAcct, "查找会计科目");
             // 
@@ -1685,7 +1683,7 @@ namespace Ralratix.AcctAddIn
             this.cboAcctSubClass.Location = new System.Drawing.Point(70, 30);
             this.cboAcctSubClass.MaxDropDownItems = 10;
             this.cboAcctSubClass.Name = "cboAcctSubClass";
-            this.cboAcctSubClass.Size = new System.Drawing.Size(101, MAX_YEAR);
+            this.cboAcctSubClass.Size = new System.Drawing.Size(101, 20);
             this.cboAcctSubClass.TabIndex = 5;
             this.cboAcctSubClass.SelectedIndexChanged += new System.EventHandler(this.cboAcctSubClass_SelectedIndexChanged);
             // 
@@ -1737,7 +1735,7 @@ namespace Ralratix.AcctAddIn
             this.cboAcctSheet.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboAcctSheet.Location = new System.Drawing.Point(80, 31);
             this.cboAcctSheet.Name = "cboAcctSheet";
-            this.cboAcctSheet.Size = new System.Drawing.Size(97, MAX_YEAR);
+            this.cboAcctSheet.Size = new System.Drawing.Size(97, 20);
             this.cboAcctSheet.TabIndex = 5;
             // 
             // label3
@@ -1832,7 +1830,7 @@ namespace Ralratix.AcctAddIn
             this.cboAcctSetYear.Location = new System.Drawing.Point(41, 31);
             this.cboAcctSetYear.MaxDropDownItems = 10;
             this.cboAcctSetYear.Name = "cboAcctSetYear";
-            this.cboAcctSetYear.Size = new System.Drawing.Size(139, MAX_YEAR);
+            this.cboAcctSetYear.Size = new System.Drawing.Size(139, 20);
             this.cboAcctSetYear.TabIndex = 11;
             this.cboAcctSetYear.SelectedIndexChanged += new System.EventHandler(this.cboAcctSetYear_SelectedIndexChanged);
             // 
@@ -1857,7 +1855,7 @@ namespace Ralratix.AcctAddIn
             this.cboAcctSets.Location = new System.Drawing.Point(41, 10);
             this.cboAcctSets.MaxDropDownItems = 10;
             this.cboAcctSets.Name = "cboAcctSets";
-            this.cboAcctSets.Size = new System.Drawing.Size(172, MAX_YEAR);
+            this.cboAcctSets.Size = new System.Drawing.Size(172, 20);
             this.cboAcctSets.TabIndex = 1;
             this.cboAcctSets.SelectedIndexChanged += new System.EventHandler(this.cboAcctSets_SelectedIndexChanged);
             // 
@@ -1869,7 +1867,7 @@ namespace Ralratix.AcctAddIn
             this.cboAcctSetSheet.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboAcctSetSheet.Location = new System.Drawing.Point(75, 53);
             this.cboAcctSetSheet.Name = "cboAcctSetSheet";
-            this.cboAcctSetSheet.Size = new System.Drawing.Size(105, MAX_YEAR);
+            this.cboAcctSetSheet.Size = new System.Drawing.Size(105, 20);
             this.cboAcctSetSheet.TabIndex = 8;
             // 
             // txtAcctSetByCell
@@ -2063,7 +2061,7 @@ namespace Ralratix.AcctAddIn
             // 
             // timerExcelEventHandler
             // 
-            this.timerExcelEventHandler.Interval = MAX_FORMULA;
+            this.timerExcelEventHandler.Interval = 1000;
             this.timerExcelEventHandler.Tick += new System.EventHandler(this.timerExcelEventHandler_Tick);
             // 
             // statusStrip1
