@@ -57,7 +57,7 @@ namespace Ralratix.AcctAddIn
         {
             // The chart of accounts comes from AcctDemo.txt in the add-in directory, so the
             // accounts shown change with that file and nothing else.
-            return XMLTextHelper.ReadFromTxtFile(GlobalData.ADDIN_DIRECTORY + @"\AcctDemo.txt");
+            return XMLTextHelper.ReadFromTxtFile(GlobalData.ACCTDEMO_FILE);
         }
 
         public override string GetAcctName(string Acct, string AcctSetCode, bool NeedFullName)

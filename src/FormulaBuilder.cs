@@ -74,7 +74,7 @@ namespace Ralratix.AcctAddIn
                 if (FMName == "")
                     return string.Empty;
                 // Commas around both sides make the check match whole function names only.
-                if ((",ACCTDATA,ACCTNAME,ACCTINFO,ACCTSETNAME,CURRENCYNAME,ACCTMONTH,CTODAY,CMONTHEND,").IndexOf("," + FMName + ",") >= 0)
+                if (GlobalData.SUPPORT_FUNCTION.IndexOf("," + FMName + ",") >= 0)
                 {
                     int fromPos = CellFormula.IndexOf("(");
                     // Takes text up to the first ')', so nested calls or a ')' inside an argument

@@ -98,7 +98,7 @@ namespace Ralratix.AcctAddIn
 
                 //输标题
                 string vTitle = SubClassName + "核算汇总表";
-                ExcelHelper.SetCellValue(vRange.get_Offset(0, 4), vTitle, 37);
+                ExcelHelper.SetCellValue(vRange.get_Offset(0, 4), vTitle, ExcelHelper.TITLE_COLOR);
                 vRange = vRange.get_Offset(1, 0);
 
                 //插入账套基本信息
@@ -121,14 +121,14 @@ namespace Ralratix.AcctAddIn
                                                                                                                          "会计期间", vPeriod}; //年初等期间
                 }
                 ExcelHelper.InsertRange(vRange, true, vBaseInfo);
-                ExcelHelper.SetCellColor(vRange.get_Offset(0, 1), 38);        //账套名称显示为淡黄色
-                ExcelHelper.SetCellColor(vRange.get_Offset(0, 5), 38);        //会计期间显示为淡黄色
+                ExcelHelper.SetCellColor(vRange.get_Offset(0, 1), ExcelHelper.REFER_COLOR);        //账套名称显示为淡黄色
+                ExcelHelper.SetCellColor(vRange.get_Offset(0, 5), ExcelHelper.REFER_COLOR);        //会计期间显示为淡黄色
                 vRange = vRange.get_Offset(1, 0);
 
 
                 //输入核算项目
                 string[,] vSubHead = new string[,] { { "", "" }, { "科目代码", "科目名称" } };
-                ExcelHelper.InsertRange(vRange, !rdoAcross.Checked, 37, vSubHead);
+                ExcelHelper.InsertRange(vRange, !rdoAcross.Checked, ExcelHelper.TITLE_COLOR, vSubHead);
 
                 //生成公式
                 string[] vValueItems = new string[itemSelected.Length * vSubClass.Length + 1];
@@ -217,19 +217,19 @@ namespace Ralratix.AcctAddIn
                 //插入科目与核算项目信息
                 if (rdoAcross.Checked) //横排列
                 {
-                    ExcelHelper.InsertRange(vRange.get_Offset(0, 2), false, 37, vAcctArray2);
-                    ExcelHelper.InsertRange(vRange.get_Offset(2, 0), false, 37, vAcctFormula2);
+                    ExcelHelper.InsertRange(vRange.get_Offset(0, 2), false, ExcelHelper.TITLE_COLOR, vAcctArray2);
+                    ExcelHelper.InsertRange(vRange.get_Offset(2, 0), false, ExcelHelper.TITLE_COLOR, vAcctFormula2);
                     // Both layouts put the top-left of the formula block two rows and two columns
                     // in, below or beside the header and label blocks.
                     vRange = vRange.get_Offset(2, 2);
-                    ExcelHelper.InsertRange(vRange, true, (int)XlColorIndex.xlColorIndexNone, vFormula);
+                    ExcelHelper.InsertRange(vRange, true, XlColorIndex.xlColorIndexNone, vFormula);
                 }
                 else
                 {
-                    ExcelHelper.InsertRange(vRange.get_Offset(2, 0), true, 37, vAcctArray2);
-                    ExcelHelper.InsertRange(vRange.get_Offset(0, 2), true, 37, vAcctFormula2);
+                    ExcelHelper.InsertRange(vRange.get_Offset(2, 0), true, ExcelHelper.TITLE_COLOR, vAcctArray2);
+                    ExcelHelper.InsertRange(vRange.get_Offset(0, 2), true, ExcelHelper.TITLE_COLOR, vAcctFormula2);
                     vRange = vRange.get_Offset(2, 2);
-                    ExcelHelper.InsertRange(vRange, false, (int)XlColorIndex.xlColorIndexNone, vFormula);
+                    ExcelHelper.InsertRange(vRange, false, XlColorIndex.xlColorIndexNone, vFormula);
                 }
 
                 return;

@@ -9,8 +9,8 @@ namespace Ralratix.AcctAddIn
 {
     partial class frmMain : Form
     {
-        private const XlColorIndex ColorIndexTitle = (XlColorIndex)37;
-        private const XlColorIndex ColorIndexInput = (XlColorIndex)38;
+        private const XlColorIndex ColorIndexTitle = (XlColorIndex)ExcelHelper.TITLE_COLOR;
+        private const XlColorIndex ColorIndexInput = (XlColorIndex)ExcelHelper.REFER_COLOR;
 
         #region 插入会计科目
         /// <summary>

@@ -992,12 +992,12 @@ namespace Ralratix.AcctAddIn
 					{
 						string[] tHeader2 = new string[]{"科目代码", "科目名称"};
 						ExcelHelper.InsertRange(cell,(rdoAcross.Checked==false),
-							37,tHeader2);
+							ExcelHelper.TITLE_COLOR,tHeader2);
 					}
 					else
 					{
 						string tHeader2 = "会计期间";
-						ExcelHelper.SetCellValue(cell,tHeader2,37);
+						ExcelHelper.SetCellValue(cell,tHeader2,ExcelHelper.TITLE_COLOR);
 					}
 				}
 
@@ -1019,12 +1019,12 @@ namespace Ralratix.AcctAddIn
 						if(excludeDirection==0 || excludeDirection==1)
 						{
 						ExcelHelper.InsertRange(tcell,false,
-							37, AcctNames);
+							ExcelHelper.TITLE_COLOR, AcctNames);
 						}
 						else
 						{
                         ExcelHelper.InsertRange(tcell,true,
-							37, tAcctPeriodNames); 
+							ExcelHelper.TITLE_COLOR, tAcctPeriodNames); 
 						}
 
 						O1 = GetHeaderOffset(excludeDirection);
@@ -1034,7 +1034,7 @@ namespace Ralratix.AcctAddIn
 						O2 = 1;
 						tcell = cell.get_Offset(O1,0);
 						ExcelHelper.InsertRange(tcell,false,
-							37,tDataItemNames);						
+							ExcelHelper.TITLE_COLOR,tDataItemNames);						
 					}
 				}
 				else
@@ -1049,12 +1049,12 @@ namespace Ralratix.AcctAddIn
 						if(excludeDirection==0 || excludeDirection==1)
 						{
 							ExcelHelper.InsertRange(tcell,true,
-							37, AcctNames);
+							ExcelHelper.TITLE_COLOR, AcctNames);
 						}
 						else
 						{
 							ExcelHelper.InsertRange(tcell,false,
-							37, tAcctPeriodNames);
+							ExcelHelper.TITLE_COLOR, tAcctPeriodNames);
 						}
 						O2 = GetHeaderOffset(excludeDirection);
 					}
@@ -1063,7 +1063,7 @@ namespace Ralratix.AcctAddIn
 						O1 = 1;
 						tcell = cell.get_Offset(0,O2);
 						ExcelHelper.InsertRange(tcell,true,
-							37,tDataItemNames);
+							ExcelHelper.TITLE_COLOR,tDataItemNames);
 					}
 				}
 				// The origin moves past whichever title rows and columns were written. For
