@@ -66,15 +66,13 @@ namespace Ralratix.AcctAddIn
         public abstract string BuildSpecialSQLStr(string account, string subClass, string subCodeExp, string fieldExp, string dataYear, string dataMonth, string CurrencyCode);
 
         /// <summary>
-        /// The year-start and unposted builders are optional. Their dimension overloads take the
-        /// field expression before the dimension arguments, which is the reverse of the abstract
-        /// builders above.
+        /// The year-start and unposted builders are optional.
         /// </summary>
         public virtual string BuildYearStartSQLStr(string acctExp, string fieldExp, string dataYear, string CurrencyCode)
         {
             return "";
         }
-        public virtual string BuildYearStartSQLStr(string account, string fieldExp, string subClass, string subCodeExp, string dataYear, string CurrencyCode)
+        public virtual string BuildYearStartSQLStr(string account, string subClass, string subCodeExp, string fieldExp, string dataYear, string CurrencyCode)
         {
             return "";
         }
@@ -82,7 +80,7 @@ namespace Ralratix.AcctAddIn
         {
             return "";
         }
-        public virtual string BuildUnpostSQLStr(string account, string fieldExp, string subClass, string subCodeExp, string dataYear, string dataMonth, string CurrencyCode)
+        public virtual string BuildUnpostSQLStr(string account, string subClass, string subCodeExp, string fieldExp, string dataYear, string dataMonth, string CurrencyCode)
         {
             return "";
         }

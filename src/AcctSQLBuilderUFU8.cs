@@ -41,9 +41,9 @@ namespace Ralratix.AcctAddIn
             }
             else
             {
-                string En = "'UFDATA_' + a.cAcc_ID + '_' + Convert(varchar(4), b.iYear)";
+                string dbNameExp = "'UFDATA_' + a.cAcc_ID + '_' + Convert(varchar(4), b.iYear)";
                 sqlStr =
-                    " SELECT iSysID, a.cAcc_ID, cAcc_Name, " + En +
+                    " SELECT iSysID, a.cAcc_ID, cAcc_Name, " + dbNameExp +
                     ", 'SQLSERVER' " +
                     "    FROM UA_Account a, " +
                     "    (SELECT cAcc_ID, Max(iYear) as iYear FROM UA_Period GROUP BY cAcc_ID) b " +
@@ -355,14 +355,14 @@ namespace Ralratix.AcctAddIn
 
 
             subExp = "";
-            string tmpAcctSubName = "";
+            string topAcctJoinExp = "";
 
             string codeName;
             if (NeedFullName)
             {
                 codeName = "CASE iGrade WHEN 1 THEN a.cCode_Name ELSE e.cCode_Name + '-' +  a.cCode_Name END ";
                 subExp = ", (select cCode, cCode_Name from code where iGrade = 1) e ";
-                tmpAcctSubName = " AND a.cCode like e.cCode + '%' ";
+                topAcctJoinExp = " AND a.cCode like e.cCode + '%' ";
             }
             else
             {
@@ -376,7 +376,7 @@ namespace Ralratix.AcctAddIn
             {
                 sqlstr = "SELECT " + codeName + " FROM Code a "
                     + subExp
-                    + " WHERE a.cCode = '" + sAcct + "'" + tmpAcctSubName;
+                    + " WHERE a.cCode = '" + sAcct + "'" + topAcctJoinExp;
             }
             else
             {
@@ -429,7 +429,7 @@ namespace Ralratix.AcctAddIn
                          "FROM Code a " + subExp
                          + viewName
                          + tableOth + " c WHERE a.cCode = '" + sAcct + "'"
-                         + tmpAcctSubName
+                         + topAcctJoinExp
                          + classExp + " AND c." + keyCol + "= '" + sSubCode + "'";
             }
 

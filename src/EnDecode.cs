@@ -61,10 +61,10 @@ namespace Ralratix.AcctAddIn
         private static string EncodeBase64(Encoding encode, string source)
         {
             string result = "";
-            byte[] sijak = encode.GetBytes(source);   //Convert string to byte->OutputStream
+            byte[] bytes = encode.GetBytes(source);   //Convert string to byte->OutputStream
             try
             {
-                result = Convert.ToBase64String(sijak); //Base64 Stream에서 String로.. Return Encoded String in Base64 Format
+                result = Convert.ToBase64String(bytes); //Base64 Stream에서 String로.. Return Encoded String in Base64 Format
             }
             catch
             {

@@ -104,9 +104,9 @@ namespace Ralratix.AcctAddIn
             FavoriteNode.Tag = SelectedNode.Tag;
 
             //添加父节点信息
-            string defineName = TreeviewHelper.GetNodeParentName(SelectedNode);
-            if (defineName.Trim() != string.Empty)
-                FavoriteNode.Text += "*" + defineName;
+            string parentName = TreeviewHelper.GetNodeParentName(SelectedNode);
+            if (parentName.Trim() != string.Empty)
+                FavoriteNode.Text += "*" + parentName;
 
             // The tree is not given a duplicate node, but the XML entry below is still replaced
             // and rewritten.

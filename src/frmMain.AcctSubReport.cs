@@ -81,14 +81,14 @@ namespace Ralratix.AcctAddIn
 
                 //获取值数目：子车间个数值
                 //获取值数目：子车间名称
-                string[] vSubClass = new string[lstDataItem.SelectedItems.Count];
-                string[] vSubItems = new string[lstDataItem.SelectedItems.Count];
+                string[] vDataItems = new string[lstDataItem.SelectedItems.Count];
+                string[] vDataItemNames = new string[lstDataItem.SelectedItems.Count];
                 for (int i = 0; i < lstDataItem.SelectedItems.Count; i++)
                 {
                     // Every selected entry must be a KeyValuePair, or the cast throws and the
                     // message goes to the status bar.
-                    vSubClass[i] = ((KeyValuePair)(lstDataItem.SelectedItems[i])).Key;
-                    vSubItems[i] = lstDataItem.SelectedItems[i].ToString();
+                    vDataItems[i] = ((KeyValuePair)(lstDataItem.SelectedItems[i])).Key;
+                    vDataItemNames[i] = lstDataItem.SelectedItems[i].ToString();
                 }
 
 
@@ -106,18 +106,18 @@ namespace Ralratix.AcctAddIn
                 // Offsets 1 and 5 must match where vAcctSetCode and vPeriod sit in vBaseInfo. The
                 // formulas point at these cells by address, so editing a cell retargets every
                 // formula that uses it.
-                string vAcctSetNameCellAddres = ExcelHelper.GetCellAddress(vRange.get_Offset(0, 1));
+                string vAcctSetCellAddress = ExcelHelper.GetCellAddress(vRange.get_Offset(0, 1));
                 string vPeriodCellAddress = ExcelHelper.GetCellAddress(vRange.get_Offset(0, 5));
                 string[] vBaseInfo;
                 if (mnuIncludeCurrencyName.Checked)
                 {
-                    vBaseInfo = new string[] { "账套", "'" + vAcctSetCode, "=AcctSetName(" + vAcctSetNameCellAddres + ")", "", //账套代码，账套名称
+                    vBaseInfo = new string[] { "账套", "'" + vAcctSetCode, "=AcctSetName(" + vAcctSetCellAddress + ")", "", //账套代码，账套名称
                                                                                                                          "会计期间", vPeriod, //年初等期间
                                                                                                                                            "币种", cboCurrency.Text}; //币种
                 }
                 else
                 {
-                    vBaseInfo = new string[] { "账套", "'" + vAcctSetCode, "=AcctSetName(" + vAcctSetNameCellAddres + ")", "", //账套代码，账套名称
+                    vBaseInfo = new string[] { "账套", "'" + vAcctSetCode, "=AcctSetName(" + vAcctSetCellAddress + ")", "", //账套代码，账套名称
                                                                                                                          "会计期间", vPeriod}; //年初等期间
                 }
                 ExcelHelper.InsertRange(vRange, true, vBaseInfo);
@@ -131,8 +131,8 @@ namespace Ralratix.AcctAddIn
                 ExcelHelper.InsertRange(vRange, !rdoAcross.Checked, ExcelHelper.TITLE_COLOR, vSubHead);
 
                 //生成公式
-                string[] vValueItems = new string[itemSelected.Length * vSubClass.Length + 1];
-                string[,] vAcctFormula2 = new string[2, itemSelected.Length * vSubClass.Length + 1];
+                string[] vValueItems = new string[itemSelected.Length * vDataItems.Length + 1];
+                string[,] vAcctFormula2 = new string[2, itemSelected.Length * vDataItems.Length + 1];
 
                 vValueItems[0] = "";
                 vAcctFormula2[0, 0] = "";
@@ -140,9 +140,9 @@ namespace Ralratix.AcctAddIn
 
                 int vColNum = 0;
                 // Index 0 holds each account's level formula, and the remaining indices hold one
-                // AcctData formula per item and sub-item pair.
-                string[,] vFormula = new string[itemSelected.Length * vSubClass.Length + 1, vAcctArray.Length];
-                int vFormulaNum = itemSelected.Length * vSubClass.Length * vAcctArray.Length;
+                // AcctData formula per item and data item pair.
+                string[,] vFormula = new string[itemSelected.Length * vDataItems.Length + 1, vAcctArray.Length];
+                int vFormulaNum = itemSelected.Length * vDataItems.Length * vAcctArray.Length;
                 // The count leaves out the per-account level formulas. Returning here still runs
                 // the finally block, so screen updating and workbook preparation come back on.
                 if (vFormulaNum > MAX_FORMULA)
@@ -156,38 +156,38 @@ namespace Ralratix.AcctAddIn
                 // Each key combines account, SubClassCode and item key, so keys stay distinct even
                 // when item codes repeat. Size is accounts × items, e.g. 5 accounts × 3 items = 15
                 // keys.
-                string[] vDOF = new string[vAcctArray.Length * itemSelected.Length];    //vValueItems 可能有重复代码，无法作为缓存词典的健值
+                string[] vSubAccts = new string[vAcctArray.Length * itemSelected.Length];    //vValueItems 可能有重复代码，无法作为缓存词典的健值
 
                 //遍历科目,子车间。生成公式
                 for (int i = 0; i < vAcctArray.Length; i++)
                 {
-                    vFormula[0, i] = "=AcctInfo(\"" + vAcctArray[i] + "\", \"Level\", " + vAcctSetNameCellAddres + ")";
+                    vFormula[0, i] = "=AcctInfo(\"" + vAcctArray[i] + "\", \"Level\", " + vAcctSetCellAddress + ")";
 
                     //生成背景数据
                     for (int j = 0; j < itemSelected.Length; j++)
                     {
                         KeyValuePair vValueItem = itemSelected[j];
-                        // This one string goes both into vDOF for preloading and into the AcctData
-                        // formula, so the preloaded keys match the formulas' keys.
-                        string vSubClassCode = vAcctArray[i] + "-" + SubClassCode + "-" + vValueItem.Key;
-                        vDOF[i * itemSelected.Length + j] = vSubClassCode;
+                        // This one string goes both into vSubAccts for preloading and into the
+                        // AcctData formula, so the preloaded keys match the formulas' keys.
+                        string vSubAcctCode = vAcctArray[i] + "-" + SubClassCode + "-" + vValueItem.Key;
+                        vSubAccts[i * itemSelected.Length + j] = vSubAcctCode;
 
                         // Column 0 holds the level row, so each item's block starts at 1. With 4
-                        // sub-items, item j=2 fills columns 9 to 12, and 3 items need 3 × 4 + 1 =
+                        // data items, item j=2 fills columns 9 to 12, and 3 items need 3 × 4 + 1 =
                         // 13 columns.
-                        vColNum = j * vSubClass.Length + 1;
+                        vColNum = j * vDataItems.Length + 1;
 
                         vAcctFormula2[0, vColNum] = vValueItem.Value;
 
                         //减少一次循环
-                        for (int k = 0; k < vSubClass.Length; k++)
+                        for (int k = 0; k < vDataItems.Length; k++)
                         {
-                            vAcctFormula2[1, vColNum + k] = vSubItems[k];
+                            vAcctFormula2[1, vColNum + k] = vDataItemNames[k];
 
-                            vFormula[vColNum + k, i] = "=AcctData(\"" + vSubClassCode + "\", \""
-                                + vSubClass[k] + "\", "
+                            vFormula[vColNum + k, i] = "=AcctData(\"" + vSubAcctCode + "\", \""
+                                + vDataItems[k] + "\", "
                                 + vPeriodCellAddress + ", "
-                                + vAcctSetNameCellAddres + ", \""
+                                + vAcctSetCellAddress + ", \""
                                 + vCurrencyCode + "\")";
                         }
                     }
@@ -197,8 +197,8 @@ namespace Ralratix.AcctAddIn
                 if (vAcctProvider != "模拟数据")
                 {
                     DataMover vMover = new DataMover();
-                    vMover.Accts = vDOF;
-                    vMover.DataItems = vSubClass;
+                    vMover.Accts = vSubAccts;
+                    vMover.DataItems = vDataItems;
                     // The period is read back from the sheet, so the base info must already be
                     // written before this point.
                     vMover.Period = ExcelHelper.GetCellValue(vPeriodCellAddress);

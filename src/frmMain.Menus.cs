@@ -283,7 +283,7 @@ namespace Ralratix.AcctAddIn
         void RemovePath()
         {
             string vPath="";
-            bool bCacle=false;
+            bool bRecalc=false;
             try
             {
                 foreach(Excel.Worksheet vSheet in GlobalData.gbExcelApp.ActiveWorkbook.Worksheets)
@@ -322,7 +322,7 @@ namespace Ralratix.AcctAddIn
                                     if(vPath!=String.Empty)
                                     {
                                         vCell.Formula=fmt.Replace(vPath,"");
-                                        bCacle=true;
+                                        bRecalc=true;
                                     }
                                 }
                             }
@@ -337,7 +337,7 @@ namespace Ralratix.AcctAddIn
                 }
                 // The workbook is recalculated only when at least one formula changed, so running
                 // this on a clean workbook costs nothing.
-                if(bCacle)
+                if(bRecalc)
                     mnuCalcBook_Click(null,null);
             }
             catch(Exception exp)

@@ -108,9 +108,9 @@ namespace Ralratix.AcctAddIn
                 DataMover.Period = sSelectPeriod;
                 DataMover.AcctSetCode = vAcctSetCode;
                 DataMover.CurrencyCode = vCurrencyCode;
-                Thread ChangeOtherSetBackThread = new Thread(DataMover.GetBatchData);
-                ChangeOtherSetBackThread.IsBackground = true;
-                ChangeOtherSetBackThread.Start();
+                Thread DataMoverThread = new Thread(DataMover.GetBatchData);
+                DataMoverThread.IsBackground = true;
+                DataMoverThread.Start();
             }
             //Insert Function
             string[,] RelateFormulas = new string[Accts.Length, 6];
@@ -907,9 +907,9 @@ namespace Ralratix.AcctAddIn
                     DataMover.Period = ExcelHelper.GetCellValue(sCurPeriodAddr);
                     DataMover.AcctSetCode = AcctSetCodes[i];
                     DataMover.CurrencyCode = vCurrencyCode;
-                    Thread ChangeOtherSetBackThread = new Thread(DataMover.GetBatchData);
-                    ChangeOtherSetBackThread.IsBackground = true;
-                    ChangeOtherSetBackThread.Start();
+                    Thread DataMoverThread = new Thread(DataMover.GetBatchData);
+                    DataMoverThread.IsBackground = true;
+                    DataMoverThread.Start();
                 }
             }
 
