@@ -303,11 +303,9 @@ namespace Ralratix.AcctAddIn
                     colCode = "cItemCode";
                     break;
             }
-            string acctSubName =
-                           SQLServerLib.GetSingleValueFromDB(
-                               "SELECT '" + mainName + "' + '-'  + c." + colName + " FROM " + viewName + tableOth + " c WHERE  " +
-                               subExp + "  c." + colCode + "= '" + SubCode + "'");
-            return acctSubName;
+            return SQLServerLib.GetSingleValueFromDB(
+                "SELECT '" + mainName + "' + '-'  + c." + colName + " FROM " + viewName + tableOth + " c WHERE  " +
+                subExp + "  c." + colCode + "= '" + SubCode + "'");
         }
 
 

@@ -139,8 +139,7 @@ namespace Ralratix.AcctAddIn
 
         public static void InsertRange(Excel.Range BaseCell, bool GoAcross, string DataTitle, string DataValue)
         {
-            string[] value = { DataValue };
-            InsertRange(BaseCell, GoAcross, DataTitle, value);
+            InsertRange(BaseCell, GoAcross, DataTitle, new string[] { DataValue });
         }
 
         /// <summary>

@@ -114,8 +114,7 @@ namespace Ralratix.AcctAddIn
             {
                 if ((string)oneNode.Tag == FAVORITE_NODE_NAME)
                 {
-                    string ChkNodeTag = (string)FavoriteNode.Tag;
-                    if (FindNode(oneNode, ChkNodeTag))
+                    if (FindNode(oneNode, (string)FavoriteNode.Tag))
                         break;
 
                     oneNode.Nodes.Add(FavoriteNode);
@@ -152,7 +151,7 @@ namespace Ralratix.AcctAddIn
             {
                 // Element names are "DP" plus the tag, so a tag must be valid in an XML name. A
                 // bad XPath throws here, and that is ignored.
-                XmlNode thisNode = xDoc.SelectSingleNode("//" + FavoriteGroup + "//DP" + (string)FavoriteNode.Tag);
+                XmlNode thisNode = xDoc.SelectSingleNode("//" + FavoriteGroup + "//DP" + FavoriteNode.Tag);
                 if (thisNode != null)
                 {
                     fNode.RemoveChild(thisNode);
@@ -160,7 +159,7 @@ namespace Ralratix.AcctAddIn
             }
             catch { }
 
-            XmlElement xEle = xDoc.CreateElement("DP" + (string)FavoriteNode.Tag);
+            XmlElement xEle = xDoc.CreateElement("DP" + FavoriteNode.Tag);
             xEle.SetAttribute("Name", FavoriteNode.Text);
             xEle.SetAttribute("DataID", (string)FavoriteNode.Tag);
             fNode.AppendChild(xEle);
@@ -201,7 +200,7 @@ namespace Ralratix.AcctAddIn
             XmlNode fNode = xDoc.SelectSingleNode("//Favorite//" + FavoriteGroup);
             try
             {
-                XmlNode thisNode = xDoc.SelectSingleNode("//" + FavoriteGroup + "//DP" + (string)DataNode.Tag);
+                XmlNode thisNode = xDoc.SelectSingleNode("//" + FavoriteGroup + "//DP" + DataNode.Tag);
                 if (thisNode != null)
                 {
                     // If the group element is absent, fNode is null here; the catch then ignores

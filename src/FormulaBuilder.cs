@@ -59,8 +59,7 @@ namespace Ralratix.AcctAddIn
         {
             // Every argument is quoted text, so a double quote inside any value breaks the
             // formula.
-            string AcctDataFormula = "AcctData(\"" + Account + "\", \"" + DataItem + "\", \"" + Period + "\", \"" + AcctSetCode + "\", \"" + CurrencyCode + "\")";
-            return AcctDataFormula;
+            return "AcctData(\"" + Account + "\", \"" + DataItem + "\", \"" + Period + "\", \"" + AcctSetCode + "\", \"" + CurrencyCode + "\")";
         }
 
         public static string ParseFormula(string CellFormula)

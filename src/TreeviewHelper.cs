@@ -196,14 +196,12 @@ namespace Ralratix.AcctAddIn
             int StartPos = 1;
             if (SectionArr.Length == 1) return;  //判断是否有子结点
 
-            int DelimiterTypeTMP = DelimiterType + 1;
-
             for (int i = StartPos; i < SectionArr.Length; i++)
             {
                 //递归
                 if (SectionArr[i].IndexOf(DelimiterChar) >= 0)
                 {
-                    AddSectionNode(CurTree, CreatedNode, SectionArr[i], IngoreSubSection, IngoreSection, DelimiterTypeTMP);
+                    AddSectionNode(CurTree, CreatedNode, SectionArr[i], IngoreSubSection, IngoreSection, DelimiterType + 1);
                     continue;
                 }
 

@@ -227,7 +227,6 @@ namespace Ralratix.AcctAddIn
 
                 string vFileName=saveFileDialog1.FileName;
 
-                Excel.Application vExcelApp=GlobalData.gbExcelApp;
                 foreach(Excel.Worksheet vSheet in vExcelApp.ActiveWorkbook.Worksheets)
                 {
                     // Every non-empty formula is replaced by its current value in the open
@@ -805,7 +804,7 @@ namespace Ralratix.AcctAddIn
 		/// </summary>
 		void SetSubItemStatus(bool ForceChange)
 		{
-			string vAcctCode = "含辅助核算科目代码：" + (string)tvAcct.SelectedNode.Tag;
+			string vAcctCode = "含辅助核算科目代码：" + tvAcct.SelectedNode.Tag;
 
 			string vCrossCode = ((KeyValuePair)cboAcctSubClass.SelectedItem).Key;
 			string vItemCode=((KeyValuePair)lstAcctSub.SelectedItem).Key;

@@ -634,8 +634,7 @@ namespace Ralratix.AcctAddIn
             int i = 0;
             foreach (TreeNode n in tvAcct.SelectedNodes)
             {
-                string sFullName = GetNodFullName(n);
-                sFullNames[i] = sFullName;
+                sFullNames[i] = GetNodFullName(n);
                 i++;
             }
 

@@ -402,7 +402,7 @@ namespace Ralratix.AcctAddIn
 
 				// The active cell is the base point. CreateBatchTitle reads the active cell again,
 				// so it must not change before the titles are written.
-				BaseFormulaCell = (Excel.Range)vExcelApp.ActiveCell;
+				BaseFormulaCell = vExcelApp.ActiveCell;
 				if(BaseFormulaCell==null)
 				{
 					throw(new ApplicationException("未选定基点单元!"));
@@ -694,8 +694,6 @@ namespace Ralratix.AcctAddIn
 				{
 					if(rdoRelativePeriod.Checked)
 					{
-						string Temp = AcctPeriods[i];
-						AcctPeriods[i] = Temp;
 						AcctPeriodNames[i] = "=AcctMonth("
 							+ AcctPeriods[i] + ")";
 					}
@@ -932,7 +930,7 @@ namespace Ralratix.AcctAddIn
 			// Titles are written starting at the active cell. The cell returned is where the first
 			// formula goes, after it has been moved past the header row and past the title columns
 			// or rows.
-			Excel.Range cell = (Excel.Range)vExcelApp.ActiveCell;
+			Excel.Range cell = vExcelApp.ActiveCell;
 			//插入科目标题信息
 			if (chkIncludeAcctTitle.Checked||chkIncludeDataTitle.Checked||chkIncludePeriodTitle.Checked)
 			{
@@ -1247,7 +1245,7 @@ namespace Ralratix.AcctAddIn
 				if(!TreeviewHelper.IsSpecialNode(tvAcct.SelectedNode))
 				{
 					FavoriteDataItem.Add2Favorite("Acct_" + vAcctSetCode ,
-						(TreeNode)tvAcct.SelectedNode);
+						tvAcct.SelectedNode);
 				}
 			}
 			catch(Exception exc)
@@ -1268,7 +1266,7 @@ namespace Ralratix.AcctAddIn
 				if(!TreeviewHelper.IsSpecialNode(tvAcct.SelectedNode))
 				{
 					FavoriteDataItem.RemoveFavorite("Acct_" + vAcctSetCode ,
-						(TreeNode)tvAcct.SelectedNode);
+						tvAcct.SelectedNode);
 				}
 			}
 			catch(Exception exc)
