@@ -512,7 +512,7 @@ namespace Ralratix.AcctAddIn
 
         public static string GetAccounts(string AcctSetCode)
         {
-            string strRslt, strIdentifer;
+            string strRslt, strIdentifier;
 
             if (SQLBuilder.BuilderName == "DEMO")
                 return SQLBuilder.GetAccounts(AcctSetCode);
@@ -530,19 +530,19 @@ namespace Ralratix.AcctAddIn
 
             try
             {
-                strIdentifer = "";
+                strIdentifier = "";
 
                 while (reader.Read())
                 {
-                    strIdentifer = SQLServerLib.Field2Str(reader[2]);
+                    strIdentifier = SQLServerLib.Field2Str(reader[2]);
 
-                    if (strIdentifer == "1")
+                    if (strIdentifier == "1")
                         strRslt = strRslt + "#";
-                    else if (strIdentifer == "2")
+                    else if (strIdentifier == "2")
                         strRslt = strRslt + "*";
-                    else if (strIdentifer == "3")
+                    else if (strIdentifier == "3")
                         strRslt = strRslt + "&";
-                    else if (strIdentifer == "4")
+                    else if (strIdentifier == "4")
                         strRslt = strRslt + "$";
 
                     strRslt = strRslt + SQLServerLib.Field2Str(reader[0]) + "^" +
@@ -770,7 +770,7 @@ namespace Ralratix.AcctAddIn
                 // 单条公式计算
                 // 10秒内连续计算的单条公式超过100条时, 提前计算整个工作簿的公式
 
-                bool bPerpared = false;
+                bool bPrepared = false;
 
                 if (AcctDataProvider.AllowPrepareWorkbook)
                 {
@@ -781,7 +781,7 @@ namespace Ralratix.AcctAddIn
                         {
                             vLastPrepareTime = System.DateTime.Now;
                             AcctDataProvider.PrepareWorkbook();
-                            bPerpared = true;
+                            bPrepared = true;
                         }
                     }
                     else
@@ -792,7 +792,7 @@ namespace Ralratix.AcctAddIn
 
                 bool bExec = true;
 
-                if (bPerpared)
+                if (bPrepared)
                 {
                     bExec = !CheckCache(strFormulaKey, ref strRslt);
                 }

@@ -9,7 +9,7 @@ namespace Ralratix.AcctAddIn
     {
         public static bool vShowID = true; 
 
-        private const string FARORITE_NODE = "Favorite";
+        private const string FAVORITE_NODE = "Favorite";
         private const string ALL_NODE = "All";
         private const string SEARCH_NODE = "Search";
 
@@ -30,18 +30,18 @@ namespace Ralratix.AcctAddIn
         /// </summary>
         /// <param name="CurTree">树对象</param>
         /// <param name="ItemStr">节点字符</param>
-        /// <param name="IngoreSubSection">是否不用创建子节点</param>
+        /// <param name="IgnoreSubSection">是否不用创建子节点</param>
         public static void CreateTreeviewNodes(
             TreeView CurTree,
             string ItemStr,
-            bool IngoreSubSection
+            bool IgnoreSubSection
             )
         {
             foreach (string SectionStr in ItemStr.Split('#'))
             {
                 if (SectionStr.Trim() != string.Empty)
                 {
-                    AddSectionNode(CurTree, null, SectionStr, IngoreSubSection, false);
+                    AddSectionNode(CurTree, null, SectionStr, IgnoreSubSection, false);
                 }
             }
         }
@@ -61,27 +61,27 @@ namespace Ralratix.AcctAddIn
         /// </summary>
         /// <param name="MasterNode">结点对象</param>
         /// <param name="ItemStr">节点字符</param>
-        /// <param name="IngoreSubSection">是否不用创建子节点</param>
+        /// <param name="IgnoreSubSection">是否不用创建子节点</param>
         public static void CreateTreeviewNodes(
             TreeNode MasterNode,
             string ItemStr,
-            bool IngoreSubSection
+            bool IgnoreSubSection
             )
         {
-            CreateTreeviewNodes(MasterNode, ItemStr, IngoreSubSection, false);
+            CreateTreeviewNodes(MasterNode, ItemStr, IgnoreSubSection, false);
         }
         /// <summary>
         /// 递归创建树视图节点
         /// </summary>
         /// <param name="MasterNode">结点对象</param>
         /// <param name="ItemStr">节点字符</param>
-        /// <param name="IngoreSubSection">是否不用创建子节点</param>
-        /// <param name="IngoreSection">是否不用创建节点</param>
+        /// <param name="IgnoreSubSection">是否不用创建子节点</param>
+        /// <param name="IgnoreSection">是否不用创建节点</param>
         public static void CreateTreeviewNodes(
             TreeNode MasterNode,
             string ItemStr,
-            bool IngoreSubSection,
-            bool IngoreSection
+            bool IgnoreSubSection,
+            bool IgnoreSection
             )
         {
             foreach (string SectionStr in ItemStr.Split('#'))
@@ -90,7 +90,7 @@ namespace Ralratix.AcctAddIn
                 {
                     try
                     {
-                        AddSectionNode(null, MasterNode, SectionStr, IngoreSubSection, IngoreSection);
+                        AddSectionNode(null, MasterNode, SectionStr, IgnoreSubSection, IgnoreSection);
                     }
                     catch
                     {
@@ -104,17 +104,17 @@ namespace Ralratix.AcctAddIn
         /// <param name="CurTree">树对象</param>
         /// <param name="CurNode">节点</param>
         /// <param name="SectionStr">节点字符</param>
-        /// <param name="IngoreSubSection">是否不用创建子节点</param>
-        /// <param name="IngoreSection">是否不用创建节点</param>
+        /// <param name="IgnoreSubSection">是否不用创建子节点</param>
+        /// <param name="IgnoreSection">是否不用创建节点</param>
         private static void AddSectionNode(
             TreeView CurTree,
             TreeNode CurNode,
             string SectionStr,
-            bool IngoreSubSection,
-            bool IngoreSection
+            bool IgnoreSubSection,
+            bool IgnoreSection
             )
         {
-            AddSectionNode(CurTree, CurNode, SectionStr, IngoreSubSection, IngoreSection, 0);
+            AddSectionNode(CurTree, CurNode, SectionStr, IgnoreSubSection, IgnoreSection, 0);
         }
 
         /// <summary>
@@ -123,15 +123,15 @@ namespace Ralratix.AcctAddIn
         /// <param name="CurTree">树对象</param>
         /// <param name="CurNode">节点</param>
         /// <param name="SectionStr">节点字符</param>
-        /// <param name="IngoreSubSection">是否不用创建子节点</param>
-        /// <param name="IngoreSection">是否不用创建节点</param>
+        /// <param name="IgnoreSubSection">是否不用创建子节点</param>
+        /// <param name="IgnoreSection">是否不用创建节点</param>
         /// <param name="DelimiterType">分隔符类型</param>
         private static void AddSectionNode(
             TreeView CurTree, 
             TreeNode CurNode,
             string SectionStr,
-            bool IngoreSubSection, 
-            bool IngoreSection,
+            bool IgnoreSubSection, 
+            bool IgnoreSection,
             int DelimiterType  //0 *, 1 &, 2 $, 3 !
             )
         {
@@ -164,7 +164,7 @@ namespace Ralratix.AcctAddIn
 
             //是否创建结点
             TreeNode CreatedNode;
-            if (!IngoreSection)
+            if (!IgnoreSection)
             {
                 //结点
                 ParseNodeIDName(SectionArr[0].Trim(), ref ID, ref Name);
@@ -201,11 +201,11 @@ namespace Ralratix.AcctAddIn
                 //递归
                 if (SectionArr[i].IndexOf(DelimiterChar) >= 0)
                 {
-                    AddSectionNode(CurTree, CreatedNode, SectionArr[i], IngoreSubSection, IngoreSection, DelimiterType + 1);
+                    AddSectionNode(CurTree, CreatedNode, SectionArr[i], IgnoreSubSection, IgnoreSection, DelimiterType + 1);
                     continue;
                 }
 
-                AddSubSectionNode(null, CreatedNode, SectionArr[i], IngoreSubSection);
+                AddSubSectionNode(null, CreatedNode, SectionArr[i], IgnoreSubSection);
             }
         }
 
@@ -228,12 +228,12 @@ namespace Ralratix.AcctAddIn
         /// <param name="CurTree">树对象</param>
         /// <param name="SectionNode">节点</param>
         /// <param name="SubSectionStr">子节点字符</param>
-        /// <param name="IngoreSubSection">是否不用创建子节点</param>
+        /// <param name="IgnoreSubSection">是否不用创建子节点</param>
         private static void AddSubSectionNode(
             TreeView CurTree, 
             TreeNode SectionNode, 
             string SubSectionStr, 
-            bool IngoreSubSection
+            bool IgnoreSubSection
             )
         {
             string[] Arr = SubSectionStr.Split('|');
@@ -244,7 +244,7 @@ namespace Ralratix.AcctAddIn
             string NodeStr;
             TreeNode SubSectionNode;
 
-            if (IngoreSubSection)
+            if (IgnoreSubSection)
             {
                 SubSectionNode = SectionNode;
             }
@@ -516,7 +516,7 @@ namespace Ralratix.AcctAddIn
             return Parents;
         }
 
-        public static string GetNodFullName(TreeNode CurNode)
+        public static string GetNodeFullName(TreeNode CurNode)
         {
             string FullName = "";
             string[] NodeNames = TreeviewHelper.GetNodeParentName(CurNode).Split(new string[] { " * " }, StringSplitOptions.None);
@@ -599,7 +599,7 @@ namespace Ralratix.AcctAddIn
         public static bool IsSpecialNode(TreeNode CurNode)
         {
             string Tag = (string)CurNode.Tag;
-            if (Tag == FARORITE_NODE || Tag == ALL_NODE || Tag == SEARCH_NODE) return true;
+            if (Tag == FAVORITE_NODE || Tag == ALL_NODE || Tag == SEARCH_NODE) return true;
             return false;
         }
 

@@ -50,7 +50,7 @@ namespace Ralratix.AcctAddIn
             }
         }
 
-        public static string GetLocalVerion()
+        public static string GetLocalVersion()
         {
             string FileName;
             XmlDocument XmlDoc = new XmlDocument();
@@ -64,7 +64,7 @@ namespace Ralratix.AcctAddIn
             return root.Attributes["key"].Value;
         }
 
-        public static void UpdateLocalVerion(string NewVersion)
+        public static void UpdateLocalVersion(string NewVersion)
         {
             string FileName;
             XmlDocument XmlDoc = new XmlDocument();

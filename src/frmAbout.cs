@@ -13,7 +13,7 @@ namespace Ralratix.AcctAddIn
             InitializeComponent();
             try
             {
-                lblVersion.Text = "版本：" + XMLTextHelper.GetLocalVerion();
+                lblVersion.Text = "版本：" + XMLTextHelper.GetLocalVersion();
             }
             catch (Exception exc)
             {

@@ -21,12 +21,12 @@ namespace Ralratix.AcctAddIn
             FillSubClass();
         }
 
-        public string SeletedSubClass
+        public string SelectedSubClass
         {
             get { return vSubClass; }
         }
 
-        public string SeletedSubClassName
+        public string SelectedSubClassName
         {
             get { return vSubClassName; }
         }

@@ -25,8 +25,8 @@ namespace Ralratix.AcctAddIn
 
                 if (vForm.ShowDialog() == DialogResult.OK)
                 {
-                    vSubClassCode = vForm.SeletedSubClass;
-                    vSubClassName = vForm.SeletedSubClassName;
+                    vSubClassCode = vForm.SelectedSubClass;
+                    vSubClassName = vForm.SelectedSubClassName;
                     KeyValuePair[] vAccts = vForm.SelectedAccts;
                     KeyValuePair[] vSubItems = vForm.SelectedItems;
 

@@ -832,14 +832,14 @@ namespace Ralratix.AcctAddIn
 		/// </summary>
 		string GetCrossExp()
 		{
-			string vFomula="";
+			string vFormula="";
 			foreach(string vKey in vCrossAcct.Keys)
 			{
-				if(vFomula!="")
-					vFomula+="#";
-				vFomula+=vKey + "-" + vCrossAcct[vKey];
+				if(vFormula!="")
+					vFormula+="#";
+				vFormula+=vKey + "-" + vCrossAcct[vKey];
 			}
-			return vFomula;
+			return vFormula;
 		}
 
         void frmMain_BackColorChanged(object sender, EventArgs e)

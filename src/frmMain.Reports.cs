@@ -585,7 +585,7 @@ namespace Ralratix.AcctAddIn
         /// </summary>
         /// <param name="CurNode"></param>
         /// <returns></returns>
-        private string GetNodFullName(TreeNode CurNode)
+        private string GetNodeFullName(TreeNode CurNode)
         {
             string ret = "";
             string[] names;
@@ -634,7 +634,7 @@ namespace Ralratix.AcctAddIn
             int i = 0;
             foreach (TreeNode n in tvAcct.SelectedNodes)
             {
-                sFullNames[i] = GetNodFullName(n);
+                sFullNames[i] = GetNodeFullName(n);
                 i++;
             }
 
@@ -754,7 +754,7 @@ namespace Ralratix.AcctAddIn
         private string CheckNewUpdate()
         {
             string sWebVer = RalratixWeb.ReadWebVersion();
-            string sLocalVer = XMLTextHelper.GetLocalVerion();
+            string sLocalVer = XMLTextHelper.GetLocalVersion();
             if (new Version(sWebVer).CompareTo(new Version(sLocalVer)) > 0)
             {
                 return sWebVer;
@@ -779,7 +779,7 @@ namespace Ralratix.AcctAddIn
                 RalratixWeb.DownloadFile("Updates/RalratixUserGuide.pdf", InstallDir + @"\Updates\RalratixUserGuide.pdf");
                 RalratixWeb.DownloadFile("Updates/TechSupport.docx", InstallDir + @"\Updates\TechSupport.docx");
                 RalratixWeb.DownloadFile("Updates/RalratixVer.xml", InstallDir + @"\Updates\RalratixVer.xml");
-                XMLTextHelper.UpdateLocalVerion(WebVer);
+                XMLTextHelper.UpdateLocalVersion(WebVer);
                 MsgBox.ShowInfo("新的会计精灵版本 " + WebVer + " 已下载成功. Excel重启时生效.");
                 statusLeft.Text = "Ready";
             }
