@@ -22,7 +22,7 @@ namespace Ralratix.AcctAddIn.Tests
             "RalratixAcct.dll", "RalratixFunctions.xlam", "Readme.txt", "RalratixUserGuide.pdf", "TechSupport.docx", "RalratixVer.xml"
         };
 
-        // Job 3: the custom account-set list fills the set combo, codes show on mnuShowDbCode, the demo currency.
+        // The custom account-set list fills the set combo, codes show on mnuShowDbCode, the demo currency.
         [Fact]
         public void CustomSetListFillsSetsShowsCodesOnMenuAndOffersBaseCurrency()
         {
@@ -48,7 +48,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 3: SelectedAcctSets keeps only the permitted sets; none permitted leaves no set and no tree.
+        // SelectedAcctSets keeps only the permitted sets; none permitted leaves no set and no tree.
         [Fact]
         public void PermittedSetFilterKeepsOnlyNamedSets()
         {
@@ -71,7 +71,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 4: favourites go under ====常用==== and into Favorite.xml, survive reopening, and one is removed from both.
+        // Favourites go under ====常用==== and into Favorite.xml, survive reopening, and one is removed from both.
         [Fact]
         public void FavouritesAreKeptInFavoriteXmlAcrossReopenAndRemoved()
         {
@@ -106,7 +106,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 4: expand, collapse, select all accounts, select a node with its children.
+        // Expand, collapse, select all accounts, select a node with its children.
         [Fact]
         public void ExpandCollapseSelectAllAndSelectChildren()
         {
@@ -132,7 +132,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 4: unticking mnuShowAcctCode rebuilds the tree without codes and keeps the selected account.
+        // Unticking mnuShowAcctCode rebuilds the tree without codes and keeps the selected account.
         [Fact]
         public void HidingAccountCodesRebuildsTreeKeepingSelection()
         {
@@ -150,7 +150,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 4: search puts matching accounts with their parents under one ====搜索结果==== node.
+        // Search puts matching accounts with their parents under one ====搜索结果==== node.
         [Fact]
         public void SearchListsMatchesUnderOneSearchNode()
         {
@@ -170,7 +170,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 8: account names (down), full names (down), codes and names (across), top-level table (across).
+        // Account names (down), full names (down), codes and names (across), top-level table (across).
         [Fact]
         public void AccountListsGoDownOrAcross()
         {
@@ -194,7 +194,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 8: account-set name (down), code and name (across), the set list (down) from the custom list; codes kept as text.
+        // Account-set name (down), code and name (across), the set list (down) from the custom list; codes kept as text.
         [Fact]
         public void AccountSetNameCodeAndList()
         {
@@ -217,7 +217,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 8: data-item names and currency name (across), relative periods as =AcctMonth(...) (across), absolute as yyyyMM (down).
+        // Data-item names and currency name (across), relative periods as =AcctMonth(...) (across), absolute as yyyyMM (down).
         [Fact]
         public void DataItemCurrencyAndPeriodLists()
         {
@@ -243,7 +243,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 8: nothing chosen in the tree, the data items or the periods is refused with a message.
+        // Nothing chosen in the tree, the data items or the periods is refused with a message.
         [Fact]
         public void ListInsertsRefuseAnEmptyChoice()
         {
@@ -263,7 +263,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 12 (and 退出): skin, size and option flags are saved on close and read back on reopening.
+        // Skin, size and option flags are saved on closing by 退出 and read back on reopening.
         [Fact]
         public void SettingsAreSavedOnExitAndReadOnReopen()
         {
@@ -299,7 +299,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 12: mnuResetForm0 gives the designed size, mnuResetForm the size the panel opened with.
+        // mnuResetForm0 gives the designed size, mnuResetForm the size the panel opened with.
         [Fact]
         public void ResetFormGivesDefaultOrLastSize()
         {
@@ -322,7 +322,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 14: 软件更新 downloads the newer version's files and records it; the same version is reported as current.
+        // 软件更新 downloads the newer version's files and records it; the same version is reported as current.
         [Fact]
         public void UpdateDownloadsNewerVersionAndReportsCurrentOne()
         {
@@ -347,7 +347,7 @@ namespace Ralratix.AcctAddIn.Tests
             }
         }
 
-        // Job 14: the automatic check runs once after the panel opens and downloads a newer version.
+        // The automatic check runs once after the panel opens and downloads a newer version.
         [Fact]
         public void AutomaticCheckDownloadsNewerVersionOnce()
         {
